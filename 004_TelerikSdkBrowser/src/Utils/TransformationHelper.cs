@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Xml;
+using System.Xml.Xsl;
+
+namespace Telerik.Sdk.Browser.Utils
+{
+    public class TransformationHelper : ITransformationHelper
+    {
+        private static ITransformationHelper instance;
+
+        public static ITransformationHelper Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new TransformationHelper();
+                }
+                return instance; 
+            }
+            internal set
+            {
+                instance = value;
+            }
+        }
+
+        /// <summary>
+        /// The XSLT is read from an embedded resource, so xsltPath must be the full manifest
+        /// resource name, not a file path.
+        /// </summary>
+        public string Transform(XmlDocument document, string xsltPath)
+        {
+            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(xsltPath);
+            if (stream == null)
+            {
+                // An unknown resource name gives an empty result rather than an exception.
+                return String.Empty;
+            }
+
+            // The stylesheet is compiled again on every call; nothing is cached between calls.
+            XslCompiledTransform XSLT = new XslCompiledTransform();
+            XSLT.Load(XmlReader.Create(stream));
+        
+            using (StringWriter writer = new StringWriter())
+            {
+                XSLT.Transform(document, null, writer);
+                return writer.ToString();
+            }
+        }
+     }
+}

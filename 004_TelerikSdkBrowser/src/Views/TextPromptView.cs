@@ -1,0 +1,17 @@
+using System.ComponentModel.Composition;
+using System.Windows;
+
+namespace Telerik.Sdk.Browser.Views
+{
+    [Export(typeof(ITextPromptView))]
+    public partial class TextPromptView : Window, ITextPromptView
+    {
+        /// <summary>
+        /// Exported as ITextPromptView, so it is created through composition.
+        /// </summary>
+        public TextPromptView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
