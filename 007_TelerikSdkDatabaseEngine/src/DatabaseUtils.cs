@@ -6,7 +6,7 @@ using System.Linq;
 using Microsoft.SqlServer.Management.Common;
 
 using Microsoft.SqlServer.Management.Smo;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Data.Common;
 using System.Net.Sockets;
 
