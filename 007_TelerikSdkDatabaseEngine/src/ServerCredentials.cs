@@ -80,6 +80,9 @@ namespace Telerik.Sdk.DatabaseEngine
             builder.ConnectTimeout = this.ConnectionTimeout;
             builder.IntegratedSecurity = this.IsLocal;
             builder.UserInstance = this.UserInstance;
+            // Microsoft.Data.SqlClient encrypts by default; System.Data.SqlClient, which this was
+            // written for, did not.
+            builder.Encrypt = false;
 
             if (!this.IsLocal)
             {
