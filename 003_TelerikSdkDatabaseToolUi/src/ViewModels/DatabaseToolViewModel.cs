@@ -633,10 +633,10 @@ namespace Telerik.Sdk.DatabaseToolUi.ViewModels
 
         private void serverDiscoveryWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The result is null if the worker threw or returned some other type.
-            // BindAvailableServers then sets AvailableServers to null, and
-            // AvailableServersForBinding turns that into an empty list.
-            IEnumerable<DataServerInformation> servers = e.Result as IEnumerable<DataServerInformation>;
+            // The servers are null if the worker threw (reading e.Result would rethrow its error)
+            // or returned some other type. BindAvailableServers then sets AvailableServers to
+            // null, and AvailableServersForBinding turns that into an empty list.
+            IEnumerable<DataServerInformation> servers = e.Error == null ? e.Result as IEnumerable<DataServerInformation> : null;
 
             // Binding the servers comes before clearing the busy flag. That way the indicator
             // stays up until SelectedServer has been set, along with the database lookup that
@@ -953,9 +953,10 @@ namespace Telerik.Sdk.DatabaseToolUi.ViewModels
 
         private void databaseDiscoveryWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // A null result (the worker failed or returned a non-list) clears AvailableDatabases.
-            // EnteredDatabaseIsNew then treats any entered name as new.
-            IList<DatabaseInstance> dbs = e.Result as IList<DatabaseInstance>;
+            // A worker that failed (reading e.Result would rethrow its error) or returned a
+            // non-list clears AvailableDatabases. EnteredDatabaseIsNew then treats any entered
+            // name as new.
+            IList<DatabaseInstance> dbs = e.Error == null ? e.Result as IList<DatabaseInstance> : null;
 
             // The databases are assigned before SelectedServerChanged is raised, so listeners see
             // the new list. RequerySuggested comes last so that OK picks up IsOkayEnabled against
