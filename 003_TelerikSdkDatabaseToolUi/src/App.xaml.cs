@@ -39,6 +39,10 @@ namespace Telerik.Sdk.DatabaseToolUi
             // Throws if no single DatabaseToolViewModel export exists.
             var databaseToolViewModel = this.container.GetExportedValue<DatabaseToolViewModel>();
 
+            // The export defaults to the dialog as another program shows it; this program is the
+            // standalone tool, which offers Detach.
+            databaseToolViewModel.IsStandalone = true;
+
             databaseToolViewModel.Run();
         }
 

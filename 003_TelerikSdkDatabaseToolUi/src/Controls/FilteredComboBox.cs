@@ -29,7 +29,9 @@ namespace Telerik.Sdk.DatabaseToolUi.Controls
                 return;
             }
 
-            this.Items.Filter = item => string.IsNullOrEmpty(text) || this.TextOf(item).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
+            // The selected item stays in the list while a new name is typed over it.
+            object selected = this.SelectedItem;
+            this.Items.Filter = item => item == selected || string.IsNullOrEmpty(text) || this.TextOf(item).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
 
             if (this.IsKeyboardFocusWithin)
             {

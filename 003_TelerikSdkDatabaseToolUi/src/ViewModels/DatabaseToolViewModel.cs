@@ -55,6 +55,7 @@ namespace Telerik.Sdk.DatabaseToolUi.ViewModels
         private bool canChangeAttachFile;
         private bool canChangeExecuteSqlScript;
         private Version requiredServerVersion;
+        private bool isStandalone;
 
         private readonly BackgroundWorker serverDiscoveryWorker;
         private readonly BackgroundWorker databaseDiscoveryWorker;
@@ -151,7 +152,16 @@ namespace Telerik.Sdk.DatabaseToolUi.ViewModels
 
         public string Description { get; set; }
 
-        internal bool IsStandalone { get; set; }
+        internal bool IsStandalone
+        {
+            get { return this.isStandalone; }
+            set
+            {
+                this.isStandalone = value;
+                OnPropertyChanged("DetachVisibility");
+                OnPropertyChanged("DescriptionVisibility");
+            }
+        }
 
         public Visibility DetachVisibility
         {

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Sdk.DatabaseToolUi.Contracts;
 using Telerik.Sdk.DatabaseToolUi.Utils;
+using Telerik.Sdk.DatabaseToolUi.ViewModels;
 
 namespace Telerik.Sdk.DatabaseToolUi.Views
 {
@@ -19,6 +20,14 @@ namespace Telerik.Sdk.DatabaseToolUi.Views
         public DatabaseToolView()
         {
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// PasswordBox.Password cannot be bound, so each change is handed to the view model here.
+        /// </summary>
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((DatabaseToolViewModel)this.DataContext).Password = this.PasswordBox.Password;
         }
 
         /// <summary>
