@@ -350,7 +350,7 @@ namespace Telerik.OpenAccess.Tools
         private bool ShouldCheckOut(IUpgradeItem upgradeItem)
         {
             // No folders will be added to the list of items to be checked out.
-            if(upgradeItem.FileType == UpgradeFileType.Folder)
+            if(upgradeItem.FileType == FileType.BinFolder)
             {
                 return false;
             }

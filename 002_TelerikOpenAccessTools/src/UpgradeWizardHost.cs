@@ -206,7 +206,7 @@ namespace Telerik.OpenAccess.Tools
 		{
 			if (null != project.ProjectItems)
 			{
-				foreach (ProjectItem projectItem in project.ProjectItems)
+				foreach (EnvDTE.ProjectItem projectItem in project.ProjectItems)
 				{
 					Project subProject = projectItem.SubProject;
 					if (null != subProject)
@@ -248,7 +248,7 @@ namespace Telerik.OpenAccess.Tools
 		{
 			if (null != project.ProjectItems)
 			{
-				foreach (ProjectItem projectItem in project.ProjectItems)
+				foreach (EnvDTE.ProjectItem projectItem in project.ProjectItems)
 				{
 					if (VerifyWebSiteItem(projectItem))
 						return true;
@@ -257,7 +257,7 @@ namespace Telerik.OpenAccess.Tools
 			return false;
 		}
 
-		bool VerifyWebSiteItem(ProjectItem projectItem)
+		bool VerifyWebSiteItem(EnvDTE.ProjectItem projectItem)
 		{
 			// Physical File
 			// {6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}
@@ -279,7 +279,7 @@ namespace Telerik.OpenAccess.Tools
 			}
 			if (null != projectItem.ProjectItems)
 			{
-				foreach (ProjectItem subItem in projectItem.ProjectItems)
+				foreach (EnvDTE.ProjectItem subItem in projectItem.ProjectItems)
 				{
 					if (VerifyWebSiteItem(subItem))
 						return true;
@@ -288,7 +288,7 @@ namespace Telerik.OpenAccess.Tools
 			return false;
 		}
 
-		bool VerifyBinaryFolder(ProjectItem projectItem)
+		bool VerifyBinaryFolder(EnvDTE.ProjectItem projectItem)
 		{
 			// The first file name of a physical folder item is taken as the folder path on disk.
 			BinaryFolder binaryFolder = new BinaryFolder(projectItem.FileNames[0]);
@@ -300,7 +300,7 @@ namespace Telerik.OpenAccess.Tools
 			return false;
 		}
 
-		bool VerifyConfigFile(ProjectItem projectItem)
+		bool VerifyConfigFile(EnvDTE.ProjectItem projectItem)
 		{
 			ConfigFile configFile = new ConfigFile(projectItem.FileNames[0]);
 			foreach (ConfigReference configReference in configFile.ConfigReferences)

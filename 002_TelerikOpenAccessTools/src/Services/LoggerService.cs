@@ -88,11 +88,11 @@ namespace Telerik.OpenAccess.Tools.Services
                 foreach (var item in logItems)
                 {
                   writer.WriteStartElement("event");
-                  if (item.ActionType != ActionType.None)
+                  if (item.ActionType != ActionType.Unknown)
                   {
                     writer.WriteAttributeString("action", item.ActionType.ToString());
                   }
-                  if(item.EventType != EventType.None)
+                  if(item.EventType != EventType.Unknown)
                   {
                     writer.WriteAttributeString("type", item.EventType.ToString());
                   }
@@ -119,7 +119,7 @@ namespace Telerik.OpenAccess.Tools.Services
 
             //Deploy resource file 
             string fileDir = Path.GetDirectoryName(fileName);
-            Helper.DeployLogResources(fileDir);           
+            Telerik.OpenAccess.Upgrade.Engine.Services.Logging.LoggerHelper.DeployLogResources(fileDir);           
         }
 
         /// <summary>

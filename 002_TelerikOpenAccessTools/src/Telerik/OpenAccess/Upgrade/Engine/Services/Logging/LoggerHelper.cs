@@ -109,13 +109,13 @@ namespace Telerik.OpenAccess.Upgrade.Engine.Services.Logging
 		{
 			try
 			{
-				Process.Start("iexplore.exe", fileName);
+				System.Diagnostics.Process.Start("iexplore.exe", fileName);
 			}
 			catch (Exception)
 			{
 				try
 				{
-					Process.Start(fileName, string.Empty);
+					System.Diagnostics.Process.Start(fileName, string.Empty);
 				}
 				catch
 				{
