@@ -18,7 +18,7 @@ namespace Telerik.OpenAccess.Tools
     {
         private Assemblies assemblies;
         protected const string defaultVersion = "0.0.0.0";
-        private const string oaAssemblyPattern = @".*\\Telerik\.OpenAccess\.dll$";
+        private const string oaAssemblyPattern = @".*[\\/]Telerik\.OpenAccess\.dll$";
         private ReferenceUpgradeOption upgradeMode;
         private const string UpgradeInfoResourceName = "Telerik.OpenAccess.Upgrade.Engine.Resources.Upgrade.xml";
 
@@ -105,7 +105,7 @@ namespace Telerik.OpenAccess.Tools
 
         /// <summary>
         /// Adds at most one product, versioned from the first file whose path ends in
-        /// \Telerik.OpenAccess.dll; adds nothing when no file matches.
+        /// \Telerik.OpenAccess.dll or /Telerik.OpenAccess.dll; adds nothing when no file matches.
         /// </summary>
         internal void LoadOpenAccessProductFromDirectory(string installDirectory, List<string> assemblySubdirectories)
         {

@@ -42,8 +42,9 @@ namespace Telerik.OpenAccess.Tools
             // ProjectReferences depend on it.
             projectFile = new ProjectFile(FileName);
 
-            // Reports work whenever a map has been set, even if no reference matches it.
-            return (projectReferencesToUpdate != null);
+            // Reports work whenever project references are upgraded and the project has any, so
+            // they can be listed before a map is set.
+            return (Context.UpgradeProjectReferences && projectFile.ProjectReferences.Count > 0);
         }
 
         protected override void UpgradeInternal()

@@ -117,8 +117,9 @@ namespace Telerik.OpenAccess.Tools.Services.Logging
 			LogItem item = new LogItem();
 			item.ActionType = actionType;
 			item.EventType = eventType;
+			item.ItemName = itemName;
 			item.SourceItem = filePath;
-			item.Message = itemName;
+			item.Message = message;
 
 			// Items keep call order, which is the order they appear in the saved log.
 			this.logItems.Add(item);
