@@ -103,7 +103,7 @@ namespace Telerik.Sdk.Browser.Utils
                 return;
             }
 
-            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, settings.DependenciesFolder, upgradePaths, silverlightAssemblyPath);
+            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, settings.DependenciesFolder, upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
             upgrader.Context.UpgradeProjectReferences = true;
             foreach (string projectReference in upgrader.GetProjectReferencesInSolution())
             {
@@ -139,7 +139,7 @@ namespace Telerik.Sdk.Browser.Utils
             {
                 return;
             }
-            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, settings.DependenciesFolder, upgradePaths, silverlightAssemblyPath);
+            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, settings.DependenciesFolder, upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
             upgrader.Context.UpgradeConnectionStrings = true;
             upgrader.Context.OpenAccessTargetsFileName = openAccessTargetsPath;
             upgrader.Context.ForceUpgrade = true;

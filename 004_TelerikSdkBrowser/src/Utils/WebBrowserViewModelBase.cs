@@ -1,5 +1,7 @@
 namespace Telerik.Sdk.Browser.Utils
 {
+  using Telerik.Sdk.Browser.ViewModels;
+
   /// <summary>
   ///     The web browser base class
   /// </summary>

@@ -73,7 +73,7 @@ namespace Telerik.Sdk.Browser.Views
         /// <summary>
         /// Exposes the element's DataContext through the view interface.
         /// </summary>
-        object Telerik.Sdk.DatabaseToolUi.Utils.IView.DataContext
+        object IView.DataContext
         {
             get
             {

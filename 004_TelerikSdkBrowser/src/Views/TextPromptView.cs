@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows;
+using Telerik.Sdk.Browser.Contracts;
 
 namespace Telerik.Sdk.Browser.Views
 {
