@@ -46,11 +46,12 @@ namespace Telerik.Windows.Controls
 
         internal void OnTileStateChanged(RadTileViewItem changedTile)
         {
-            var othersState = changedTile.TileState == TileViewItemState.Maximized ? TileViewItemState.Minimized : TileViewItemState.Restored;
             if (changedTile.TileState == TileViewItemState.Minimized)
             {
                 return;
             }
+
+            var othersState = changedTile.TileState == TileViewItemState.Maximized ? TileViewItemState.Minimized : TileViewItemState.Restored;
 
             foreach (var item in this.Items)
             {
