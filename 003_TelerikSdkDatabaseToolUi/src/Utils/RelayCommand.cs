@@ -4,12 +4,20 @@ using System.Windows.Input;
 namespace Telerik.Sdk.DatabaseToolUi.Utils
 {
     /// <summary>
-    /// Delegates a command of the view to the view model; without a predicate it can always run.
+    /// The command is needed for delegating the commands for the control to the View. This "View" is the actual UI
+    /// of the concrete Control.
+    /// Its implementation is similar to the classical ICommand implementation featured in the MVVM pattern.
     /// </summary>
     public class RelayCommand : ICommand
     {
-        private readonly Action<object> execute;
-        private readonly Predicate<object> canExecute;
+        /// <summary>
+        /// Required; the constructor rejects null.
+        /// </summary>
+        private readonly Action<object> _execute;
+        /// <summary>
+        /// Optional; null means the command can always run.
+        /// </summary>
+        private readonly Predicate<object> _canExecute;
 
         public RelayCommand(Action<object> execute)
             : this(execute, null)
@@ -22,18 +30,18 @@ namespace Telerik.Sdk.DatabaseToolUi.Utils
             {
                 throw new ArgumentNullException("execute");
             }
-
-            this.execute = execute;
-            this.canExecute = canExecute;
+            _execute = execute;
+            _canExecute = canExecute;
         }
 
+        [System.Diagnostics.DebuggerStepThrough]
         public bool CanExecute(object parameter)
         {
-            return this.canExecute == null || this.canExecute(parameter);
+            return _canExecute == null || _canExecute(parameter);
         }
 
         /// <summary>
-        /// WPF's CommandManager requeries the commands, so no caller raises this event.
+        /// Relies on WPF's CommandManager to requery, so callers never raise this event themselves.
         /// </summary>
         public event EventHandler CanExecuteChanged
         {
@@ -43,7 +51,7 @@ namespace Telerik.Sdk.DatabaseToolUi.Utils
 
         public void Execute(object parameter)
         {
-            this.execute(parameter);
+            _execute(parameter);
         }
     }
 }

@@ -12,6 +12,7 @@ namespace Telerik.Sdk.Browser.ViewModels
 
     using Telerik.Sdk.Browser.Contracts;
     using Telerik.Sdk.Browser.Utils;
+    using Telerik.Sdk.DatabaseToolUi.Utils;
     using System.Windows.Controls;
 
     using Telerik.Sdk.Browser.Views;

@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Input;
 using Telerik.Sdk.Browser.Contracts;
 using Telerik.Sdk.Browser.Utils;
+using Telerik.Sdk.DatabaseToolUi.Utils;
 
 namespace Telerik.Sdk.Browser.ViewModels
 {

@@ -10,6 +10,7 @@ namespace Telerik.Sdk.Browser.ViewModels
     using Telerik.Sdk.Browser.Contracts;
     using Telerik.Sdk.Browser.Models;
     using Telerik.Sdk.Browser.Utils;
+    using Telerik.Sdk.DatabaseToolUi.Utils;
 
     /// <summary>
     /// Exported through MEF; the view is supplied by the importing constructor.

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Input;
 using Telerik.Sdk.Browser.Contracts;
 using Telerik.Sdk.Browser.Utils;
+using Telerik.Sdk.DatabaseToolUi.Utils;
 
 namespace Telerik.Sdk.Browser.ViewModels
 {

@@ -8,6 +8,7 @@ namespace Telerik.Sdk.Browser.ViewModels
 
     using Telerik.Sdk.Browser.Contracts;
     using Telerik.Sdk.Browser.Utils;
+    using Telerik.Sdk.DatabaseToolUi.Utils;
     using Telerik.Sdk.Browser.Views;
 
     using CommandSystemDrawing = System.Drawing;

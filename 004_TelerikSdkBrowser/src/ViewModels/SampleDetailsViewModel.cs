@@ -9,6 +9,7 @@ using System.Windows.Input;
 using Telerik.Sdk.Browser.Contracts;
 using Telerik.Sdk.Browser.Models;
 using Telerik.Sdk.Browser.Utils;
+using Telerik.Sdk.DatabaseToolUi.Utils;
 using System.Diagnostics;
 using System.Xml.XPath;
 

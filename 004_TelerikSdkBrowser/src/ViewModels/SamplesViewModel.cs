@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using Telerik.Sdk.Browser.Contracts;
 using Telerik.Sdk.Browser.Utils;
+using Telerik.Sdk.DatabaseToolUi.Utils;
 
 namespace Telerik.Sdk.Browser.ViewModels
 {

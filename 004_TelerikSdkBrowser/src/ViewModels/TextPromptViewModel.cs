@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Sdk.Browser.Utils;
+using Telerik.Sdk.DatabaseToolUi.Utils;
 using Telerik.Sdk.Browser.Contracts;
 
 namespace Telerik.Sdk.Browser.ViewModels
