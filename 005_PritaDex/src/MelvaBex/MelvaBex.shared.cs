@@ -1006,4 +1006,430 @@ namespace MelvaBex
             return this._rentalRateID;
         }
     }
+    
+    /// <summary>
+    /// The 'Car' entity class.
+    /// </summary>
+    [DataContract(Namespace="http://schemas.datacontract.org/2004/07/MelvaBex")]
+    public sealed partial class Car : Entity
+    {
+        
+        private int _carID;
+
+        private Nullable<int> _categoryID;
+
+        private string _imageFileName;
+
+        private string _make;
+
+        private string _model;
+
+        private string[] _openAccessGenerated;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Car"/> class.
+        /// </summary>
+        public Car()
+        {
+        }
+
+        /// <summary>
+        /// Gets or sets the 'CarID' value.
+        /// </summary>
+        [Editable(false, AllowInitialValue=true)]
+        [DataMember()]
+        [ConcurrencyCheck()]
+        [Key()]
+        [RoundtripOriginal()]
+        public int CarID
+        {
+            get
+            {
+                return this._carID;
+            }
+            set
+            {
+                if ((this._carID != value))
+                {
+                    this.ValidateProperty("CarID", value);
+                    this._carID = value;
+                    this.RaisePropertyChanged("CarID");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the 'CategoryID' value.
+        /// </summary>
+        [ConcurrencyCheck()]
+        [DataMember()]
+        [RoundtripOriginal()]
+        public Nullable<int> CategoryID
+        {
+            get
+            {
+                return this._categoryID;
+            }
+            set
+            {
+                if ((this._categoryID != value))
+                {
+                    this.OnCategoryIDChanging(value);
+                    this.RaiseDataMemberChanging("CategoryID");
+                    this.ValidateProperty("CategoryID", value);
+                    this._categoryID = value;
+                    this.RaiseDataMemberChanged("CategoryID");
+                    this.OnCategoryIDChanged();
+                }
+            }
+        }
+        
+        partial void OnCategoryIDChanging(Nullable<int> value);
+
+        partial void OnCategoryIDChanged();
+
+        /// <summary>
+        /// Gets or sets the 'ImageFileName' value.
+        /// </summary>
+        [ConcurrencyCheck()]
+        [DataMember()]
+        [RoundtripOriginal()]
+        public string ImageFileName
+        {
+            get
+            {
+                return this._imageFileName;
+            }
+            set
+            {
+                if ((this._imageFileName != value))
+                {
+                    this.OnImageFileNameChanging(value);
+                    this.RaiseDataMemberChanging("ImageFileName");
+                    this.ValidateProperty("ImageFileName", value);
+                    this._imageFileName = value;
+                    this.RaiseDataMemberChanged("ImageFileName");
+                    this.OnImageFileNameChanged();
+                }
+            }
+        }
+        
+        partial void OnImageFileNameChanging(string value);
+
+        partial void OnImageFileNameChanged();
+
+        /// <summary>
+        /// Gets or sets the 'Make' value.
+        /// </summary>
+        [ConcurrencyCheck()]
+        [DataMember()]
+        [RoundtripOriginal()]
+        public string Make
+        {
+            get
+            {
+                return this._make;
+            }
+            set
+            {
+                if ((this._make != value))
+                {
+                    this.OnMakeChanging(value);
+                    this.RaiseDataMemberChanging("Make");
+                    this.ValidateProperty("Make", value);
+                    this._make = value;
+                    this.RaiseDataMemberChanged("Make");
+                    this.OnMakeChanged();
+                }
+            }
+        }
+        
+        partial void OnMakeChanging(string value);
+
+        partial void OnMakeChanged();
+
+        /// <summary>
+        /// Gets or sets the 'Model' value.
+        /// </summary>
+        [ConcurrencyCheck()]
+        [DataMember()]
+        [RoundtripOriginal()]
+        public string Model
+        {
+            get
+            {
+                return this._model;
+            }
+            set
+            {
+                if ((this._model != value))
+                {
+                    this.OnModelChanging(value);
+                    this.RaiseDataMemberChanging("Model");
+                    this.ValidateProperty("Model", value);
+                    this._model = value;
+                    this.RaiseDataMemberChanged("Model");
+                    this.OnModelChanged();
+                }
+            }
+        }
+        
+        partial void OnModelChanging(string value);
+
+        partial void OnModelChanged();
+
+        /// <summary>
+        /// Gets or sets the 'OpenAccessGenerated' value.
+        /// </summary>
+        [Editable(false)]
+        [ReadOnly(true)]
+        [DataMember()]
+        [RoundtripOriginal()]
+        [Display(Name="-ID-", Description="OpenAccess Key", AutoGenerateFilter=false, AutoGenerateField=false)]
+        public string[] OpenAccessGenerated
+        {
+            get
+            {
+                return this._openAccessGenerated;
+            }
+            set
+            {
+                if ((this._openAccessGenerated != value))
+                {
+                    this.ValidateProperty("OpenAccessGenerated", value);
+                    this._openAccessGenerated = value;
+                    this.RaisePropertyChanged("OpenAccessGenerated");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Computes the primary key value.
+        /// </summary>
+        /// <returns>The primary key value.</returns>
+        public override object GetIdentity()
+        {
+            return this._carID;
+        }
+    }
+    
+    /// <summary>
+    /// The 'Category' entity class.
+    /// </summary>
+    [DataContract(Namespace="http://schemas.datacontract.org/2004/07/MelvaBex")]
+    public sealed partial class Category : Entity
+    {
+        
+        private int _categoryID;
+
+        private string _categoryName;
+
+        private string _imageFileName;
+
+        private string[] _openAccessGenerated;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Category"/> class.
+        /// </summary>
+        public Category()
+        {
+        }
+
+        /// <summary>
+        /// Gets or sets the 'CategoryID' value.
+        /// </summary>
+        [Editable(false, AllowInitialValue=true)]
+        [DataMember()]
+        [ConcurrencyCheck()]
+        [Key()]
+        [RoundtripOriginal()]
+        public int CategoryID
+        {
+            get
+            {
+                return this._categoryID;
+            }
+            set
+            {
+                if ((this._categoryID != value))
+                {
+                    this.ValidateProperty("CategoryID", value);
+                    this._categoryID = value;
+                    this.RaisePropertyChanged("CategoryID");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the 'CategoryName' value.
+        /// </summary>
+        [ConcurrencyCheck()]
+        [DataMember()]
+        [RoundtripOriginal()]
+        public string CategoryName
+        {
+            get
+            {
+                return this._categoryName;
+            }
+            set
+            {
+                if ((this._categoryName != value))
+                {
+                    this.OnCategoryNameChanging(value);
+                    this.RaiseDataMemberChanging("CategoryName");
+                    this.ValidateProperty("CategoryName", value);
+                    this._categoryName = value;
+                    this.RaiseDataMemberChanged("CategoryName");
+                    this.OnCategoryNameChanged();
+                }
+            }
+        }
+        
+        partial void OnCategoryNameChanging(string value);
+
+        partial void OnCategoryNameChanged();
+
+        /// <summary>
+        /// Gets or sets the 'ImageFileName' value.
+        /// </summary>
+        [ConcurrencyCheck()]
+        [DataMember()]
+        [RoundtripOriginal()]
+        public string ImageFileName
+        {
+            get
+            {
+                return this._imageFileName;
+            }
+            set
+            {
+                if ((this._imageFileName != value))
+                {
+                    this.OnImageFileNameChanging(value);
+                    this.RaiseDataMemberChanging("ImageFileName");
+                    this.ValidateProperty("ImageFileName", value);
+                    this._imageFileName = value;
+                    this.RaiseDataMemberChanged("ImageFileName");
+                    this.OnImageFileNameChanged();
+                }
+            }
+        }
+        
+        partial void OnImageFileNameChanging(string value);
+
+        partial void OnImageFileNameChanged();
+
+        /// <summary>
+        /// Gets or sets the 'OpenAccessGenerated' value.
+        /// </summary>
+        [Editable(false)]
+        [ReadOnly(true)]
+        [DataMember()]
+        [RoundtripOriginal()]
+        [Display(Name="-ID-", Description="OpenAccess Key", AutoGenerateFilter=false, AutoGenerateField=false)]
+        public string[] OpenAccessGenerated
+        {
+            get
+            {
+                return this._openAccessGenerated;
+            }
+            set
+            {
+                if ((this._openAccessGenerated != value))
+                {
+                    this.ValidateProperty("OpenAccessGenerated", value);
+                    this._openAccessGenerated = value;
+                    this.RaisePropertyChanged("OpenAccessGenerated");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Computes the primary key value.
+        /// </summary>
+        /// <returns>The primary key value.</returns>
+        public override object GetIdentity()
+        {
+            return this._categoryID;
+        }
+    }
+    
+    /// <summary>
+    /// The 'Customer' entity class.
+    /// </summary>
+    [DataContract(Namespace="http://schemas.datacontract.org/2004/07/MelvaBex")]
+    public sealed partial class Customer : Entity
+    {
+        
+        private int _customerID;
+
+        private string[] _openAccessGenerated;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Customer"/> class.
+        /// </summary>
+        public Customer()
+        {
+        }
+
+        /// <summary>
+        /// Gets or sets the 'CustomerID' value.
+        /// </summary>
+        [Editable(false, AllowInitialValue=true)]
+        [DataMember()]
+        [ConcurrencyCheck()]
+        [Key()]
+        [RoundtripOriginal()]
+        public int CustomerID
+        {
+            get
+            {
+                return this._customerID;
+            }
+            set
+            {
+                if ((this._customerID != value))
+                {
+                    this.ValidateProperty("CustomerID", value);
+                    this._customerID = value;
+                    this.RaisePropertyChanged("CustomerID");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the 'OpenAccessGenerated' value.
+        /// </summary>
+        [Editable(false)]
+        [ReadOnly(true)]
+        [DataMember()]
+        [RoundtripOriginal()]
+        [Display(Name="-ID-", Description="OpenAccess Key", AutoGenerateFilter=false, AutoGenerateField=false)]
+        public string[] OpenAccessGenerated
+        {
+            get
+            {
+                return this._openAccessGenerated;
+            }
+            set
+            {
+                if ((this._openAccessGenerated != value))
+                {
+                    this.ValidateProperty("OpenAccessGenerated", value);
+                    this._openAccessGenerated = value;
+                    this.RaisePropertyChanged("OpenAccessGenerated");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Computes the primary key value.
+        /// </summary>
+        /// <returns>The primary key value.</returns>
+        public override object GetIdentity()
+        {
+            return this._customerID;
+        }
+    }
 }
