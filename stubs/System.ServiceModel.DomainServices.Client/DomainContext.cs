@@ -34,7 +34,7 @@ namespace System.ServiceModel.DomainServices.Client
 
         public LoadOperation<TEntity> Load<TEntity>(EntityQuery<TEntity> query, Action<LoadOperation<TEntity>> callback, object userState) where TEntity : Entity
         {
-            LoadOperation<TEntity> operation = new LoadOperation<TEntity>(callback, userState);
+            LoadOperation<TEntity> operation = new LoadOperation<TEntity>(callback);
             EntitySet<TEntity> entitySet = this.EntityContainer.GetEntitySet<TEntity>();
             this.Call(query.QueryName, query.Parameters, operation, result =>
                 operation.Entities = ((QueryResult<TEntity>)result).RootResults.Select(e => (TEntity)entitySet.Merge(e)).ToList());
@@ -46,7 +46,7 @@ namespace System.ServiceModel.DomainServices.Client
             InvokeOperation operation = (InvokeOperation)Activator.CreateInstance(
                 typeof(InvokeOperation<>).MakeGenericType(returnType),
                 BindingFlags.Instance | BindingFlags.NonPublic, null,
-                new object[] { callback == null ? null : (Action<OperationBase>)(o => callback((InvokeOperation)o)), userState }, null);
+                new object[] { callback == null ? null : (Action<OperationBase>)(o => callback((InvokeOperation)o)) }, null);
             this.Call(operationName, parameters, operation, result => operation.Value = result);
             return operation;
         }
@@ -67,7 +67,7 @@ namespace System.ServiceModel.DomainServices.Client
             List<ChangeSetEntry> changeSet = changes
                 .Select((e, i) => new ChangeSetEntry { Id = i, Operation = EntityOperationType.Update, Entity = e, OriginalEntity = e.Original })
                 .ToList();
-            SubmitOperation operation = new SubmitOperation(callback, userState);
+            SubmitOperation operation = new SubmitOperation(callback);
             this.Call("SubmitChanges", new Dictionary<string, object> { { "changeSet", changeSet } }, operation, result => changes.ForEach(e => e.AcceptChanges()));
             return operation;
         }

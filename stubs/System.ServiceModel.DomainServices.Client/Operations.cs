@@ -21,22 +21,12 @@ namespace System.ServiceModel.DomainServices.Client
     {
         private readonly Action<OperationBase> callback;
 
-        internal OperationBase(Action<OperationBase> callback, object userState)
+        internal OperationBase(Action<OperationBase> callback)
         {
             this.callback = callback;
-            this.UserState = userState;
         }
-
-        public object UserState { get; private set; }
 
         public Exception Error { get; private set; }
-
-        public bool HasError
-        {
-            get { return this.Error != null; }
-        }
-
-        public bool IsComplete { get; private set; }
 
         /// <summary>
         /// Runs the caller's callback; an error is thrown afterwards, so that no failure passes
@@ -45,7 +35,6 @@ namespace System.ServiceModel.DomainServices.Client
         internal void Complete(Exception error)
         {
             this.Error = error;
-            this.IsComplete = true;
             if (this.callback != null)
             {
                 this.callback(this);
@@ -59,8 +48,8 @@ namespace System.ServiceModel.DomainServices.Client
 
     public sealed class LoadOperation<TEntity> : OperationBase where TEntity : Entity
     {
-        internal LoadOperation(Action<LoadOperation<TEntity>> callback, object userState)
-            : base(callback == null ? null : (Action<OperationBase>)(o => callback((LoadOperation<TEntity>)o)), userState)
+        internal LoadOperation(Action<LoadOperation<TEntity>> callback)
+            : base(callback == null ? null : (Action<OperationBase>)(o => callback((LoadOperation<TEntity>)o)))
         {
             this.Entities = new TEntity[0];
         }
@@ -70,8 +59,8 @@ namespace System.ServiceModel.DomainServices.Client
 
     public class InvokeOperation : OperationBase
     {
-        internal InvokeOperation(Action<OperationBase> callback, object userState)
-            : base(callback, userState)
+        internal InvokeOperation(Action<OperationBase> callback)
+            : base(callback)
         {
         }
 
@@ -80,8 +69,8 @@ namespace System.ServiceModel.DomainServices.Client
 
     public sealed class InvokeOperation<TValue> : InvokeOperation
     {
-        internal InvokeOperation(Action<OperationBase> callback, object userState)
-            : base(callback, userState)
+        internal InvokeOperation(Action<OperationBase> callback)
+            : base(callback)
         {
         }
 
@@ -93,8 +82,8 @@ namespace System.ServiceModel.DomainServices.Client
 
     public sealed class SubmitOperation : OperationBase
     {
-        internal SubmitOperation(Action<SubmitOperation> callback, object userState)
-            : base(callback == null ? null : (Action<OperationBase>)(o => callback((SubmitOperation)o)), userState)
+        internal SubmitOperation(Action<SubmitOperation> callback)
+            : base(callback == null ? null : (Action<OperationBase>)(o => callback((SubmitOperation)o)))
         {
         }
     }

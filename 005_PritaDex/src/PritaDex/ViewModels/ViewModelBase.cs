@@ -12,16 +12,10 @@ namespace PritaDex.ViewModels {
         /// Initializes a new instance of class.
         ///</summary>
         protected ViewModelBase(TView view) {
-            this.View = view;
-            this.View.DataContext = this;
+            view.DataContext = this;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
-
-        ///<summary>
-        /// Gets the view.
-        ///</summary>
-        public TView View { get; private set; }
 
         protected virtual void OnPropertyChanged(string propertyName) {
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
