@@ -5,6 +5,7 @@ namespace System.ServiceModel.DomainServices.Client
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
+    using System.ServiceModel.Description;
 
     public abstract class DomainClient
     {
@@ -40,7 +41,16 @@ namespace System.ServiceModel.DomainServices.Client
         {
             if (this.channel == null)
             {
-                this.channel = new ChannelFactory<TContract>(new BasicHttpBinding(), new EndpointAddress(this.ServiceUri)).CreateChannel();
+                ChannelFactory<TContract> channelFactory = new ChannelFactory<TContract>(new BasicHttpBinding(), new EndpointAddress(this.ServiceUri));
+                // A change set carries the entities as Entity: they are the types the queries return.
+                Type[] entityTypes = typeof(TContract).GetMethods().Select(m => m.ReturnType)
+                    .Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(QueryResult<>))
+                    .Select(t => t.GetGenericArguments()[0]).Distinct().ToArray();
+                foreach (OperationDescription operation in channelFactory.Endpoint.Contract.Operations)
+                {
+                    Array.ForEach(entityTypes, operation.KnownTypes.Add);
+                }
+                this.channel = channelFactory.CreateChannel();
             }
             MethodInfo begin = typeof(TContract).GetMethod("Begin" + operationName);
             object[] arguments = begin.GetParameters()
