@@ -840,10 +840,10 @@ namespace Telerik.OpenAccess.Ria
                     continue;
                 }
 
-                // Under the Changed strategy every non-skipped property is returned without
+                // Under the All strategy every non-skipped property is returned without
                 // comparison here. Concurrency_FindChangesAndVerifyChanged then compares each of
                 // them against the stored state.
-                if (forCC && cc == OptimisticConcurrencyControlStrategy.Changed)
+                if (forCC && cc == OptimisticConcurrencyControlStrategy.All)
                 {
                     changes.Add(pi);
                     continue;
@@ -866,7 +866,7 @@ namespace Telerik.OpenAccess.Ria
                                 case OptimisticConcurrencyControlStrategy.NotSet:
                                 case OptimisticConcurrencyControlStrategy.All:
                                 case OptimisticConcurrencyControlStrategy.Changed:
-                                    //all changes to return => concurrency conflict if orig != new
+                                    //changed members to return => concurrency conflict if store != orig
                                     break;
                                 // With version-based strategies, only a differing version member
                                 // produces a conflict. A navigation member is not a

@@ -306,7 +306,7 @@ namespace Telerik.OpenAccess.Ria
 				this.AppendPropertyNameToStringBuilder( thisEnd, association.SourceEnd );
 				this.AppendPropertyNameToStringBuilder( otherEnd, association.TargetEnd );
 
-				AssociationAttribute ret = (AssociationAttribute)Activator.CreateInstance( typeof( AssociationAttribute ) );
+				AssociationAttribute ret = new AssociationAttribute( association.Name, thisEnd.ToString(), otherEnd.ToString() );
 				ret.IsForeignKey = association is Metadata.MetaForeignKeyAssociation;
 				return ret;
 			}
@@ -419,6 +419,124 @@ namespace Telerik.OpenAccess.Ria
 		{
 			// For example, int? gives true, while int and string give false.
 			return type.IsGenericType && type.GetGenericTypeDefinition() == typeof( Nullable<> );
+		}
+	}
+
+	/// <summary>
+	/// Describes a persistent type to RIA: each mapped member gets its attributes from the ORM metadata
+	/// and the concurrency strategy, and the hidden OpenAccessGenerated member carries key and version.
+	/// </summary>
+	class OpenAccessTypeDescriptor : TypeDescriptorBase
+	{
+		private readonly OpenAccessTypeDescriptionContext _context;
+		private readonly Metadata.MetaPersistentType _type;
+
+		internal OpenAccessTypeDescriptor( OpenAccessTypeDescriptionContext context, Metadata.MetaPersistentType type, ICustomTypeDescriptor parent )
+			: base( parent )
+		{
+			_context = context;
+			_type = type;
+		}
+
+		/// <summary>
+		/// Every primitive member travels back with its original value; the concurrency strategy picks
+		/// the ones that are checked: all of them, only the version member, or none.
+		/// </summary>
+		protected override IEnumerable<Attribute> GetEntityMemberAttributes( PropertyDescriptor pd )
+		{
+			Metadata.MetaMember member = AttachChanges.FindMetaMember( _type, pd.Name );
+			Metadata.MetaPrimitiveMember primitive = member as Metadata.MetaPrimitiveMember;
+			if( primitive != null )
+			{
+				if( primitive.IsIdentity )
+					yield return new KeyAttribute();
+				if( IsConcurrencyMember( primitive ) )
+					yield return new ConcurrencyCheckAttribute();
+				yield return new RoundtripOriginalAttribute();
+				if( primitive.Length > 0 && pd.PropertyType == typeof( string ) )
+					yield return new StringLengthAttribute( primitive.Length );
+			}
+
+			AssociationAttribute association = _context.CreateAssociationAttribute( member );
+			if( association != null )
+				yield return association;
+		}
+
+		private bool IsConcurrencyMember( Metadata.MetaPrimitiveMember member )
+		{
+			OptimisticConcurrencyControlStrategy cc = _type.OptimisticConcurrencyControlStrategy;
+			if( cc == OptimisticConcurrencyControlStrategy.NotSet )
+				cc = _context.DefaultConcurrencyControl;
+			switch( cc )
+			{
+				case OptimisticConcurrencyControlStrategy.None:
+					return false;
+				case OptimisticConcurrencyControlStrategy.Version:
+				case OptimisticConcurrencyControlStrategy.ForceVersion:
+				case OptimisticConcurrencyControlStrategy.Timestamp:
+					return member.IsVersion;
+				default:
+					return true;
+			}
+		}
+
+		protected override PropertyDescriptor GetEntityKey()
+		{
+			return new OpenAccessGeneratedPropertyDescriptor( this );
+		}
+	}
+
+	/// <summary>
+	/// Passes everything through to the property descriptor it wraps, with the extra attributes.
+	/// </summary>
+	internal sealed class MetadataPropertyDescriptorWrapper : PropertyDescriptor
+	{
+		private readonly PropertyDescriptor _descriptor;
+
+		public MetadataPropertyDescriptorWrapper( PropertyDescriptor descriptor, Attribute[] attrs )
+			: base( descriptor, attrs )
+		{
+			_descriptor = descriptor;
+		}
+
+		public override Type ComponentType
+		{
+			get { return _descriptor.ComponentType; }
+		}
+
+		public override bool IsReadOnly
+		{
+			get { return _descriptor.IsReadOnly; }
+		}
+
+		public override Type PropertyType
+		{
+			get { return _descriptor.PropertyType; }
+		}
+
+		public override bool CanResetValue( object component )
+		{
+			return _descriptor.CanResetValue( component );
+		}
+
+		public override object GetValue( object component )
+		{
+			return _descriptor.GetValue( component );
+		}
+
+		public override void ResetValue( object component )
+		{
+			_descriptor.ResetValue( component );
+		}
+
+		public override void SetValue( object component, object value )
+		{
+			_descriptor.SetValue( component, value );
+		}
+
+		public override bool ShouldSerializeValue( object component )
+		{
+			return _descriptor.ShouldSerializeValue( component );
 		}
 	}
 }
