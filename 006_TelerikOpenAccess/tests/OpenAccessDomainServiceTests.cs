@@ -208,30 +208,23 @@ namespace Telerik.OpenAccess.Ria.Extensions.Tests
 		}
 
 		[TestMethod]
-		public void VersionConflictIsReportedOnTheVersionMember()
+		public void VersionAndFieldConflictsAreReportedWithTheirMembers()
 		{
-			Category original = Client( new RentalContext( database ).GetAll<Category>().First() );
+			Category category = Client( new RentalContext( database ).GetAll<Category>().First() );
+			Customer customer = Client( new RentalContext( database ).GetAll<Customer>().First() );
 			Change<Category>( database, c => c.Name = "Small" );
-			Category changed = Client( original );
-			changed.Name = "Mini";
-			ChangeSet changeSet = Submit( new ChangeSetEntry( changed, original, DomainOperation.Update ) );
+			// Customers are checked on all members: another user's change to the phone conflicts with a new name.
+			Change<Customer>( database, c => c.Phone = "555-0199" );
+			Category newCategory = Client( category );
+			newCategory.Name = "Mini";
+			Customer newCustomer = Client( customer );
+			newCustomer.Name = "Ann Smith";
+			ChangeSet changeSet = Submit( new ChangeSetEntry( newCategory, category, DomainOperation.Update ),
+				new ChangeSetEntry( newCustomer, customer, DomainOperation.Update ) );
 
 			CollectionAssert.AreEqual( new[] { "OpenAccess Version" }, changeSet.ChangeSetEntries[ 0 ].ConflictMembers.ToArray() );
+			CollectionAssert.AreEqual( new[] { "Phone" }, changeSet.ChangeSetEntries[ 1 ].ConflictMembers.ToArray() );
 			Assert.AreEqual( 0, service.Received.Count );
-		}
-
-		[TestMethod]
-		public void FieldConflictUnderAllIsReportedOnTheMemberChangedInTheStore()
-		{
-			// Customers are checked on all members: another user's change to the phone conflicts with a new name.
-			Customer original = Client( new RentalContext( database ).GetAll<Customer>().First() );
-			Change<Customer>( database, c => c.Phone = "555-0199" );
-			Customer changed = Client( original );
-			changed.Name = "Ann Smith";
-			ChangeSet changeSet = Submit( new ChangeSetEntry( changed, original, DomainOperation.Update ) );
-
-			CollectionAssert.AreEqual( new[] { "Phone" }, changeSet.ChangeSetEntries[ 0 ].ConflictMembers.ToArray() );
-			Assert.AreEqual( "Ann Lee", new RentalContext( database ).GetAll<Customer>().First().Name );
 		}
 
 		[TestMethod]

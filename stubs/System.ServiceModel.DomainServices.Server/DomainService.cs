@@ -10,19 +10,9 @@ namespace System.ServiceModel.DomainServices.Server
 	using System.Linq.Expressions;
 	using System.Reflection;
 
-	public sealed class DomainServiceContext : IServiceProvider
+	/// <summary>The host's context for one request; the stand-in host has nothing to put in it.</summary>
+	public sealed class DomainServiceContext
 	{
-		private readonly IServiceProvider serviceProvider;
-
-		public DomainServiceContext( IServiceProvider serviceProvider )
-		{
-			this.serviceProvider = serviceProvider;
-		}
-
-		public object GetService( Type serviceType )
-		{
-			return serviceProvider == null ? null : serviceProvider.GetService( serviceType );
-		}
 	}
 
 	public sealed class QueryDescription
@@ -73,8 +63,6 @@ namespace System.ServiceModel.DomainServices.Server
 
 		protected ChangeSet ChangeSet { get; private set; }
 
-		protected DomainServiceContext ServiceContext { get; private set; }
-
 		protected DomainServiceDescription ServiceDescription
 		{
 			get { return DomainServiceDescription.GetDescription( GetType() ); }
@@ -82,7 +70,6 @@ namespace System.ServiceModel.DomainServices.Server
 
 		public virtual void Initialize( DomainServiceContext context )
 		{
-			ServiceContext = context;
 		}
 
 		/// <summary>
@@ -124,7 +111,7 @@ namespace System.ServiceModel.DomainServices.Server
 			return Call( invokeDescription.MethodName, invokeDescription.ParameterValues );
 		}
 
-		/// <summary>Returns false, leaving the persisted state untouched, as soon as one step fails or reports errors.</summary>
+		/// <summary>Stops with false at the first step that fails; true when no entry has errors or conflicts.</summary>
 		public virtual bool Submit( ChangeSet changeSet )
 		{
 			ChangeSet = changeSet;

@@ -130,7 +130,7 @@ namespace Telerik.OpenAccess
 				}
 				foreach( PersistenceCapable pc in added )
 				{
-					if( rows.ContainsKey( new ObjectKey( MetadataContainer.Find( pc.GetType() ), pc ) ) && !IsNewIdentity( pc ) )
+					if( !IsNewIdentity( pc ) && rows.ContainsKey( ObjectKey.Create( pc ) ) )
 						conflicts.Add( ObjectKey.Create( pc ) + " already exists" );
 				}
 				if( conflicts.Count > 0 )
