@@ -178,11 +178,16 @@ namespace Telerik.OpenAccess
 			added.Clear();
 		}
 
-		private bool IsVersioned( MetaPersistentType type )
+		/// <summary>The type's own strategy, or the mapping's default when it sets none.</summary>
+		private OptimisticConcurrencyControlStrategy StrategyOf( MetaPersistentType type )
 		{
 			OptimisticConcurrencyControlStrategy cc = type.OptimisticConcurrencyControlStrategy;
-			if( cc == OptimisticConcurrencyControlStrategy.NotSet )
-				cc = Metadata.DefaultMapping.OptimisticConcurrencyControlStrategy;
+			return cc == OptimisticConcurrencyControlStrategy.NotSet ? Metadata.DefaultMapping.OptimisticConcurrencyControlStrategy : cc;
+		}
+
+		private bool IsVersioned( MetaPersistentType type )
+		{
+			OptimisticConcurrencyControlStrategy cc = StrategyOf( type );
 			return cc == OptimisticConcurrencyControlStrategy.Version || cc == OptimisticConcurrencyControlStrategy.ForceVersion
 				|| cc == OptimisticConcurrencyControlStrategy.Timestamp;
 		}
@@ -190,9 +195,7 @@ namespace Telerik.OpenAccess
 		/// <summary>Members whose stored value is no longer the one this context loaded: the changed ones, or all of them.</summary>
 		private IEnumerable<string> ConflictMembers( ManagedState state, IEnumerable<string> dirty, Row row )
 		{
-			OptimisticConcurrencyControlStrategy cc = state.Type.OptimisticConcurrencyControlStrategy;
-			if( cc == OptimisticConcurrencyControlStrategy.NotSet )
-				cc = Metadata.DefaultMapping.OptimisticConcurrencyControlStrategy;
+			OptimisticConcurrencyControlStrategy cc = StrategyOf( state.Type );
 			if( cc == OptimisticConcurrencyControlStrategy.None )
 				return Enumerable.Empty<string>();
 			IEnumerable<string> members = cc == OptimisticConcurrencyControlStrategy.Changed && !state.Deleted ? dirty : row.Values.Keys;
