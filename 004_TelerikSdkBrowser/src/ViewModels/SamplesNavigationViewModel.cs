@@ -80,7 +80,7 @@ namespace Telerik.Sdk.Browser.ViewModels
                 this.selectedArea = value;
                 // Refreshing here also resets the selected sample to the first match.
                 this.RefreshSamples();
-                this.OnPropertyChanged("SelectedCategory");
+                this.OnPropertyChanged("SelectedArea");
             }
         }
 
@@ -146,7 +146,7 @@ namespace Telerik.Sdk.Browser.ViewModels
                 if (areas != value)
                 {
                     this.areas = value;
-                    this.OnPropertyChanged("Categories");
+                    this.OnPropertyChanged("Areas");
                 }
             }
         }
