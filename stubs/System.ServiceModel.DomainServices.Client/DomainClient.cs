@@ -3,9 +3,11 @@
 namespace System.ServiceModel.DomainServices.Client
 {
     using System.Collections.Generic;
+    using System.IO;
     using System.Linq;
     using System.Reflection;
-    using System.ServiceModel.Description;
+    using System.Runtime.Serialization;
+    using System.Threading.Tasks;
 
     public abstract class DomainClient
     {
@@ -23,13 +25,14 @@ namespace System.ServiceModel.DomainServices.Client
     }
 
     /// <summary>
-    /// Calls the service over WCF through the contract's Begin and End pairs, on a basic HTTP
-    /// binding at the service URI (which must be absolute by the first call).
+    /// Calls the domain service named in the service URI, in process: RIA's address
+    /// "Namespace-Type.svc" names the service type, found in the assembly named after its namespace
+    /// beside the program. Each call runs the service's method of the operation's name on a new
+    /// service instance, with the parameters by name; the entities a query returns cross to the
+    /// contract's entity types by their data contracts, as over the wire.
     /// </summary>
     public sealed class WebDomainClient<TContract> : DomainClient where TContract : class
     {
-        private TContract channel;
-
         public WebDomainClient(Uri serviceUri)
         {
             this.ServiceUri = serviceUri;
@@ -39,40 +42,58 @@ namespace System.ServiceModel.DomainServices.Client
 
         public override IAsyncResult BeginCall(string operationName, IDictionary<string, object> parameters, AsyncCallback callback, object userState)
         {
-            if (this.channel == null)
+            TaskCompletionSource<object> call = new TaskCompletionSource<object>(userState);
+            try
             {
-                ChannelFactory<TContract> channelFactory = new ChannelFactory<TContract>(new BasicHttpBinding(), new EndpointAddress(this.ServiceUri));
-                // A change set carries the entities as Entity: they are the types the queries return.
-                Type[] entityTypes = typeof(TContract).GetMethods().Select(m => m.ReturnType)
-                    .Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(QueryResult<>))
-                    .Select(t => t.GetGenericArguments()[0]).Distinct().ToArray();
-                foreach (OperationDescription operation in channelFactory.Endpoint.Contract.Operations)
-                {
-                    Array.ForEach(entityTypes, operation.KnownTypes.Add);
-                }
-                this.channel = channelFactory.CreateChannel();
+                call.SetResult(this.Call(operationName, parameters));
             }
-            MethodInfo begin = typeof(TContract).GetMethod("Begin" + operationName);
-            object[] arguments = begin.GetParameters()
-                .Select(p => p.ParameterType == typeof(AsyncCallback) ? callback : p.Name == "asyncState" ? userState : parameters[p.Name])
-                .ToArray();
-            return (IAsyncResult)Call(begin, arguments);
+            catch (Exception e)
+            {
+                call.SetException(e);
+            }
+            callback(call.Task);
+            return call.Task;
         }
 
         public override object EndCall(string operationName, IAsyncResult asyncResult)
         {
-            return Call(typeof(TContract).GetMethod("End" + operationName), new object[] { asyncResult });
+            return ((Task<object>)asyncResult).GetAwaiter().GetResult();
         }
 
-        private object Call(MethodInfo method, object[] arguments)
+        private object Call(string operationName, IDictionary<string, object> parameters)
         {
+            string serviceName = Path.GetFileNameWithoutExtension(this.ServiceUri.OriginalString).Replace('-', '.');
+            Type serviceType = Type.GetType(serviceName + ", " + serviceName.Substring(0, serviceName.LastIndexOf('.')), true);
+            MethodInfo method = serviceType.GetMethod(operationName);
+            object[] arguments = method.GetParameters().Select(p => parameters[p.Name]).ToArray();
+            object value;
             try
             {
-                return method.Invoke(this.channel, arguments);
+                value = method.Invoke(Activator.CreateInstance(serviceType), arguments);
             }
             catch (TargetInvocationException e)
             {
                 throw e.InnerException;
+            }
+
+            Type resultType = typeof(TContract).GetMethod("End" + operationName).ReturnType;
+            if (!resultType.IsGenericType || resultType.GetGenericTypeDefinition() != typeof(QueryResult<>))
+            {
+                return value;
+            }
+            object entities = Activator.CreateInstance(typeof(List<>).MakeGenericType(method.ReturnType.GetGenericArguments()[0]), value);
+            object result = Activator.CreateInstance(resultType);
+            resultType.GetProperty("RootResults").SetValue(result, Cross(entities, typeof(List<>).MakeGenericType(resultType.GetGenericArguments()[0])));
+            return result;
+        }
+
+        private static object Cross(object value, Type type)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                new DataContractSerializer(value.GetType()).WriteObject(stream, value);
+                stream.Position = 0;
+                return new DataContractSerializer(type).ReadObject(stream);
             }
         }
     }
