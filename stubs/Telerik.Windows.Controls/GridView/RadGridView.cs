@@ -1,0 +1,79 @@
+// Stand-in for the maker's grid view (RadGridView) where it sorts and filters on the server: a
+// stock DataGrid whose column header click gives new SortDescriptors and whose filter box under
+// each header gives new FilterDescriptors (Contains for text, IsEqualTo otherwise); the rows stay
+// in the order the items come.
+namespace Telerik.Windows.Controls
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Globalization;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Controls;
+    using Telerik.Windows.Data;
+
+    public class RadGridView : DataGrid
+    {
+        public static readonly DependencyProperty FilterDescriptorsProperty = DependencyProperty.Register("FilterDescriptors",
+            typeof(FilterDescriptorCollection), typeof(RadGridView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public static readonly DependencyProperty SortDescriptorsProperty = DependencyProperty.Register("SortDescriptors",
+            typeof(SortDescriptorCollection), typeof(RadGridView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        private readonly Dictionary<DataGridColumn, TextBox> filters = new Dictionary<DataGridColumn, TextBox>();
+
+        public FilterDescriptorCollection FilterDescriptors
+        {
+            get { return (FilterDescriptorCollection)this.GetValue(FilterDescriptorsProperty); }
+            set { this.SetValue(FilterDescriptorsProperty, value); }
+        }
+
+        public SortDescriptorCollection SortDescriptors
+        {
+            get { return (SortDescriptorCollection)this.GetValue(SortDescriptorsProperty); }
+            set { this.SetValue(SortDescriptorsProperty, value); }
+        }
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            foreach (DataGridColumn column in this.Columns)
+            {
+                TextBox filter = new TextBox();
+                filter.LostFocus += (sender, args) => this.Filter();
+                this.filters.Add(column, filter);
+                column.Header = new StackPanel { Children = { new TextBlock { Text = Convert.ToString(column.Header) }, filter } };
+            }
+        }
+
+        protected override void OnSorting(DataGridSortingEventArgs eventArgs)
+        {
+            eventArgs.Handled = true;
+            ListSortDirection direction = eventArgs.Column.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+            foreach (DataGridColumn column in this.Columns)
+            {
+                column.SortDirection = null;
+            }
+            eventArgs.Column.SortDirection = direction;
+            this.SortDescriptors = new SortDescriptorCollection { new SortDescriptor { Member = eventArgs.Column.SortMemberPath, SortDirection = direction } };
+        }
+
+        private void Filter()
+        {
+            Type itemType = this.ItemsSource.GetType().GetInterfaces()
+                .First(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>)).GetGenericArguments()[0];
+            FilterDescriptorCollection filterDescriptors = new FilterDescriptorCollection();
+            foreach (KeyValuePair<DataGridColumn, TextBox> filter in this.filters.Where(f => f.Value.Text.Length > 0))
+            {
+                string member = filter.Key.SortMemberPath;
+                Type type = itemType.GetProperty(member).PropertyType;
+                type = Nullable.GetUnderlyingType(type) ?? type;
+                filterDescriptors.Add(type == typeof(string)
+                    ? new FilterDescriptor { Member = member, Operator = FilterOperator.Contains, Value = filter.Value.Text }
+                    : new FilterDescriptor { Member = member, Operator = FilterOperator.IsEqualTo, Value = Convert.ChangeType(filter.Value.Text, type, CultureInfo.CurrentCulture) });
+            }
+            this.FilterDescriptors = filterDescriptors;
+        }
+    }
+}
