@@ -69,7 +69,7 @@ namespace Telerik.Sdk.Browser.Utils
         {
             var instanceStorage = Settings.Default;
             // check if item wan't already added
-            if (!Databases.Any(x => x.DatabaseName.Equals(instance.DatabaseName) && x.Server.Equals(instance.Server)))
+            if (!Databases.Any(x => x.DatabaseName.Equals(instance.DatabaseName) && x.Server.Name.Equals(instance.Server.Name)))
             {
                 this.Databases.Add(instance);
 
@@ -95,7 +95,7 @@ namespace Telerik.Sdk.Browser.Utils
         {
             var instanceStorage = Settings.Default;
 
-            var itemForRemoval = Databases.Where(x => x.DatabaseName.Equals(instance.DatabaseName) && x.Server.Equals(instance.Server)).FirstOrDefault();
+            var itemForRemoval = Databases.Where(x => x.DatabaseName.Equals(instance.DatabaseName) && x.Server.Name.Equals(instance.Server.Name)).FirstOrDefault();
 
             if (itemForRemoval != null)
             {
@@ -144,8 +144,7 @@ namespace Telerik.Sdk.Browser.Utils
 
                 foreach (var instance in savedDatabases)
                 {
-                    // Here the server is matched by Name, while Add and Remove compare the Server
-                    // objects with Equals.
+                    // The server is matched by Name, as in Add and Remove.
                     if (!this.databases.Any(x => x.Server.Name.Equals(instance.Server.Name) && x.DatabaseName.Equals(instance.DatabaseName)))
                     {
                         this.databases.Add(instance);

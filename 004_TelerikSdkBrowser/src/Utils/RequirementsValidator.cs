@@ -39,7 +39,7 @@ namespace Telerik.Sdk.Browser.Utils
         /// </summary>
         /// <param name="sample">The sample.</param>
         /// <param name="checkTestRequirements">if set to <c>true</c> [check test requirements].</param>
-        /// <returns>true if all requirements are met; false otherwise</returns>
+        /// <returns>true if all requirements are met or the user chose to go on; false otherwise</returns>
         public static bool AreRequirementsMet(Sample sample, bool checkTestRequirements)
         {
             List<Requirement> requirementsNotMet = new List<Requirement>();
@@ -74,9 +74,7 @@ namespace Telerik.Sdk.Browser.Utils
             viewModel.View.Owner = Application.Current.MainWindow;
             viewModel.Requirements = requirementsNotMet;
 
-            viewModel.View.ShowDialog();
-
-            return false;
+            return viewModel.View.ShowDialog().GetValueOrDefault();
         }
 
         /// <summary>

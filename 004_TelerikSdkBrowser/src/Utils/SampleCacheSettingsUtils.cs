@@ -39,11 +39,13 @@ namespace Telerik.Sdk.Browser.Utils
             // is saved and false is returned.
             if (vm.View.ShowDialog().GetValueOrDefault() == true)
             {
-                // On first use the chosen input is not written back; only the initialized flag is
-                // stored, so the existing root stays in effect.
+                // On first use the chosen folder is stored with the initialized flag; there is no
+                // old cache to ask about yet.
                 if (!settings.IsSampleCacheFolderInitialized)
                 {
                     settings.IsSampleCacheFolderInitialized = true;
+                    settings.SamplesCacheFolderRoot = vm.Input;
+                    settings.SamplesCacheFolder = Path.Combine(vm.Input, settings.SamplesCacheFolderDefaultName);
                     settings.Save();
                 }
                 else if (settings.IsSampleCacheFolderInitialized && vm.Input != settings.SamplesCacheFolderRoot)
