@@ -174,9 +174,10 @@ namespace Telerik.OpenAccess.Tools
 			if (String.IsNullOrEmpty(typeGuids))
 				return;
 
-			// A project whose type GUIDs hold this one is not upgraded itself; only the
-			// sub-projects of its items are analyzed, recursively.
-			int index = (typeGuids.IndexOf("{2150E333-8FDC-42A3-9474-1A3956D46DE8}", StringComparison.InvariantCultureIgnoreCase));
+			// A solution folder, whose kind EnvDTE gives as the solution-items kind rather than its
+			// type GUID, is not upgraded itself; only the sub-projects of its items are analyzed,
+			// recursively.
+			int index = (typeGuids.IndexOf(EnvDTE.Constants.vsProjectKindSolutionItems, StringComparison.InvariantCultureIgnoreCase));
 			
 			if (index > -1)
 			{

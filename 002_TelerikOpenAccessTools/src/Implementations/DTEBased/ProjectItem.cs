@@ -111,9 +111,9 @@ namespace Telerik.OpenAccess.Tools.Implementations.DTEBased
 
         public string FilePath
         {
-            // Only the first file name is returned. EnvDTE indexes FileNames from this value, and
-            // callers check FileCount before reading it.
-            get { return item.FileNames[0]; }
+            // Only the first file name is returned. EnvDTE indexes FileNames from 1, and callers
+            // check FileCount before reading it.
+            get { return item.FileNames[1]; }
         }
 
         #endregion
