@@ -18,7 +18,7 @@ namespace Telerik.OpenAccess.Tools.Tests
     /// product folder whose assemblies the tests build with the ORM's names and versions.
     /// </summary>
     [TestClass]
-    public class ReferenceUpgradeManagerTests
+    public partial class ReferenceUpgradeManagerTests
     {
         private const string Old = "2012.1.0.0";
         private const string New = "2013.2.611.1";
