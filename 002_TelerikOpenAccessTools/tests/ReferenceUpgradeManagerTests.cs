@@ -93,6 +93,14 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
+        public void PageEndingAtItsLastDirectiveIsUpgraded()
+        {
+            string text = UpgradeProjectFile("Grid.ascx", "<%@ Assembly Name=\"" + Name("Telerik.OpenAccess", Old) + "\" %>");
+
+            Assert.AreEqual("<%@ Assembly Name=\"" + Name("Telerik.OpenAccess", New) + "\" %>", text);
+        }
+
+        [TestMethod]
         public void ResourceFileTypeReferencesAreUpgraded()
         {
             string text = UpgradeProjectFile("Strings.resx", "<root>" +

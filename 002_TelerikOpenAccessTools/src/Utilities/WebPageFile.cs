@@ -85,7 +85,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
 
             // Only the head, which holds every directive, is rewritten. The body after the last
             // directive is appended back unchanged.
-            string webPageTextWithoutDirectives = webPageText.Remove(maxIndex);
+            string webPageTextWithoutDirectives = webPageText.Substring(0, maxIndex);
             string webPageTextEndPart = webPageText.Substring(maxIndex);
             StringBuilder stringBuilder = new StringBuilder(webPageTextWithoutDirectives);
             // Register directives are written before Assembly directives. Each pass runs the regex
