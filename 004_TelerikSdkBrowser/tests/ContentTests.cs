@@ -9,6 +9,7 @@ using System.Threading;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Telerik.Sdk.Browser.ContentProviders;
 using Telerik.Sdk.Browser.Models;
+using Telerik.Sdk.Browser.Properties;
 using Telerik.Sdk.Browser.Utils;
 
 namespace Telerik.Sdk.Browser.Tests
@@ -25,8 +26,7 @@ namespace Telerik.Sdk.Browser.Tests
         [TestCleanup]
         public void ReloadSettings()
         {
-            object settings = Settings();
-            settings.GetType().GetMethod("Reload").Invoke(settings, null);
+            Settings.Default.Reload();
         }
 
         [TestMethod]
@@ -67,7 +67,7 @@ namespace Telerik.Sdk.Browser.Tests
             var items = Enumerable.Range(1, 4).Select(i => Item("Featured Resources " + i, "http://localhost/" + i, "Read &lt;b&gt;" + i + "&lt;/b&gt;&lt;iframe src='x'&gt;&lt;/iframe&gt;"));
             using (var server = new FeedServer(new Dictionary<string, string> { { "resources.xml", Rss("Resources", items.Concat(new[] { Item("Other news", "http://localhost/0", "") })) } }))
             {
-                SetSetting("FeaturedResourcesFeed", server.Url + "resources.xml");
+                Settings.Default["FeaturedResourcesFeed"] = server.Url + "resources.xml";
                 var provider = new FeaturedResourcesContentProvider { Settings = new MainSettingsProvider() };
 
                 // As GettingStartedViewModel makes each tile.
@@ -93,7 +93,7 @@ namespace Telerik.Sdk.Browser.Tests
             };
             using (var server = new FeedServer(feeds))
             {
-                SetSetting("RssFeeds", server.Url + "blogs.xml;" + server.Url + "missing.xml;" + server.Url + "forums.xml");
+                Settings.Default["RssFeeds"] = server.Url + "blogs.xml;" + server.Url + "missing.xml;" + server.Url + "forums.xml";
 
                 string html = RssUtils.Instance.TransformRssToHtml(new FeedsContentProvider { Settings = new MainSettingsProvider() }.Content);
 
@@ -111,20 +111,6 @@ namespace Telerik.Sdk.Browser.Tests
         private static string Item(string title, string link, string description)
         {
             return "<item><title>" + title + "</title><link>" + link + "</link><description>" + description + "</description></item>";
-        }
-
-        /// <summary>
-        /// The program's settings are internal; a value set here lasts until the cleanup reloads them.
-        /// </summary>
-        private static void SetSetting(string name, string value)
-        {
-            object settings = Settings();
-            settings.GetType().GetProperty("Item", typeof(object), new[] { typeof(string) }).SetValue(settings, value, new object[] { name });
-        }
-
-        private static object Settings()
-        {
-            return typeof(MainSettingsProvider).Assembly.GetType("Telerik.Sdk.Browser.Properties.Settings").GetProperty("Default").GetValue(null);
         }
 
         /// <summary>
