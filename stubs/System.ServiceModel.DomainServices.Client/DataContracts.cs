@@ -12,25 +12,9 @@ namespace System.ServiceModel.DomainServices.Client
         public IEnumerable<T> RootResults { get; set; }
     }
 
-    public enum EntityOperationType
-    {
-        Update
-    }
-
     [DataContract(Namespace = "DomainServices")]
     public sealed class ChangeSetEntry
     {
-        [DataMember]
-        public int Id { get; set; }
-
-        [DataMember]
-        public EntityOperationType Operation { get; set; }
-
-        [DataMember]
-        public Entity Entity { get; set; }
-
-        [DataMember]
-        public Entity OriginalEntity { get; set; }
     }
 
     [DataContract(Namespace = "DomainServices")]

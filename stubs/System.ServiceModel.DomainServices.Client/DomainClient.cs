@@ -1,5 +1,5 @@
-// Stand-in for WCF RIA Services' DomainClient and WebDomainClient: every load, invoke and submit
-// of a DomainContext goes out through BeginCall and comes back through EndCall.
+// Stand-in for WCF RIA Services' DomainClient and WebDomainClient: every load and invoke of a
+// DomainContext goes out through BeginCall and comes back through EndCall.
 namespace System.ServiceModel.DomainServices.Client
 {
     using System.Collections.Generic;
@@ -12,14 +12,14 @@ namespace System.ServiceModel.DomainServices.Client
     public abstract class DomainClient
     {
         /// <summary>
-        /// Starts the domain service operation of that name (a query, an invoke or
-        /// "SubmitChanges" with its "changeSet") with the given parameters.
+        /// Starts the domain service operation of that name (a query or an invoke) with the given
+        /// parameters.
         /// </summary>
         public abstract IAsyncResult BeginCall(string operationName, IDictionary<string, object> parameters, AsyncCallback callback, object userState);
 
         /// <summary>
         /// Ends the operation and hands back what the service returned: a QueryResult for a
-        /// query, the value for an invoke, the change set entries for a submit.
+        /// query, the value for an invoke.
         /// </summary>
         public abstract object EndCall(string operationName, IAsyncResult asyncResult);
     }

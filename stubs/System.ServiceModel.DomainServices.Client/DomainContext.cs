@@ -1,5 +1,5 @@
 // Stand-in for WCF RIA Services' DomainContext: queries, loads into the entity container,
-// invokes and submits, each through the DomainClient and back to the caller's callback on the
+// and invokes, each through the DomainClient and back to the caller's callback on the
 // caller's synchronization context.
 namespace System.ServiceModel.DomainServices.Client
 {
@@ -55,21 +55,6 @@ namespace System.ServiceModel.DomainServices.Client
         {
             return (InvokeOperation<TValue>)this.InvokeOperation(operationName, returnType, parameters, hasSideEffects,
                 callback == null ? null : (Action<InvokeOperation>)(o => callback((InvokeOperation<TValue>)o)), userState);
-        }
-
-        /// <summary>
-        /// Sends every edited entity, with its original values, to the service's SubmitChanges;
-        /// once the service has accepted them they count as unmodified again.
-        /// </summary>
-        public SubmitOperation SubmitChanges(Action<SubmitOperation> callback, object userState)
-        {
-            List<Entity> changes = this.EntityContainer.GetChanges().ToList();
-            List<ChangeSetEntry> changeSet = changes
-                .Select((e, i) => new ChangeSetEntry { Id = i, Operation = EntityOperationType.Update, Entity = e, OriginalEntity = e.Original })
-                .ToList();
-            SubmitOperation operation = new SubmitOperation(callback);
-            this.Call("SubmitChanges", new Dictionary<string, object> { { "changeSet", changeSet } }, operation, result => changes.ForEach(e => e.AcceptChanges()));
-            return operation;
         }
 
         /// <summary>

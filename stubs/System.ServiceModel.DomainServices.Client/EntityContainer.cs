@@ -40,7 +40,6 @@ namespace System.ServiceModel.DomainServices.Client
                 return current;
             }
             entity.EntitySet = this;
-            entity.AcceptChanges();
             this.Entities.Add(entity);
             return entity;
         }
@@ -76,11 +75,6 @@ namespace System.ServiceModel.DomainServices.Client
         public EntitySet<TEntity> GetEntitySet<TEntity>() where TEntity : Entity
         {
             return (EntitySet<TEntity>)this.entitySets[typeof(TEntity)];
-        }
-
-        internal IEnumerable<Entity> GetChanges()
-        {
-            return this.entitySets.Values.SelectMany(s => s.Entities).Where(e => e.EntityState == EntityState.Modified);
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for WCF RIA Services' client operations and queries: what a load, an invoke or a
-// submit hands back to its caller's callback once the DomainClient has answered.
+// Stand-in for WCF RIA Services' client operations and queries: what a load or an invoke
+// hands back to its caller's callback once the DomainClient has answered.
 namespace System.ServiceModel.DomainServices.Client
 {
     using System.Collections.Generic;
@@ -77,14 +77,6 @@ namespace System.ServiceModel.DomainServices.Client
         public new TValue Value
         {
             get { return base.Value is TValue ? (TValue)base.Value : default(TValue); }
-        }
-    }
-
-    public sealed class SubmitOperation : OperationBase
-    {
-        internal SubmitOperation(Action<SubmitOperation> callback)
-            : base(callback == null ? null : (Action<OperationBase>)(o => callback((SubmitOperation)o)))
-        {
         }
     }
 }
