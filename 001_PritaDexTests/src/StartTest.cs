@@ -95,5 +95,17 @@ namespace PritaDexTests
             CollectionAssert.AreEqual(new[] { 3, 1 }, CarIDs());
             Assert.AreEqual(2, model.ItemCount);
         }
+
+        [TestMethod]
+        public void FilterTextIsSentAsAStringLiteral()
+        {
+            // A backslash and a quote are the literal's own characters: no car has them.
+            model.FilterDescriptorCollection = new FilterDescriptorCollection { new FilterDescriptor { Member = "Make", Operator = FilterOperator.Contains, Value = "A\\B\"" } };
+            Assert.AreEqual(0, model.Cars.Count);
+            Assert.AreEqual(0, model.ItemCount);
+
+            model.FilterDescriptorCollection = new FilterDescriptorCollection { new FilterDescriptor { Member = "Make", Operator = FilterOperator.Contains, Value = "Audi" } };
+            CollectionAssert.AreEqual(new[] { 4 }, CarIDs());
+        }
     }
 }

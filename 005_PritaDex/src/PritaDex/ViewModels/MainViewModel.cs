@@ -236,7 +236,7 @@ namespace PritaDex.ViewModels {
         protected virtual string CreateFilterExpression(FilterDescriptorCollection filterDescriptors) {
             return String.Join(" && ", filterDescriptors.Select(descriptor => {
                 string value = descriptor.Value == null ? "null"
-                    : descriptor.Value is string ? "\"" + ((string)descriptor.Value).Replace("\"", "\"\"") + "\""
+                    : descriptor.Value is string ? "\"" + ((string)descriptor.Value).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""
                     : Convert.ToString(descriptor.Value, CultureInfo.InvariantCulture);
                 // Contains and StartsWith are string methods of the same name.
                 return descriptor.Operator >= FilterOperator.Contains
