@@ -1,7 +1,7 @@
 // Stand-in for the maker's grid view (RadGridView) where it sorts and filters on the server: a
 // stock DataGrid whose column header click gives new SortDescriptors and whose filter box under
-// each header gives new FilterDescriptors (Contains for text, IsEqualTo otherwise); the rows stay
-// in the order the items come.
+// each header gives new FilterDescriptors (Contains for text, IsEqualTo otherwise); a column the
+// user cannot sort has no filter box. The rows stay in the order the items come.
 namespace Telerik.Windows.Controls
 {
     using System;
@@ -38,7 +38,7 @@ namespace Telerik.Windows.Controls
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
-            foreach (DataGridColumn column in this.Columns)
+            foreach (DataGridColumn column in this.Columns.Where(c => c.CanUserSort))
             {
                 TextBox filter = new TextBox();
                 filter.LostFocus += (sender, args) => this.Filter();
@@ -50,7 +50,10 @@ namespace Telerik.Windows.Controls
         protected override void OnSorting(DataGridSortingEventArgs eventArgs)
         {
             eventArgs.Handled = true;
-            ListSortDirection direction = eventArgs.Column.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+            // The column's own SortDirection is reset whenever the items are replaced: the last
+            // descriptor the grid gave tells the direction.
+            SortDescriptor last = this.SortDescriptors == null ? null : this.SortDescriptors.FirstOrDefault(d => d.Member == eventArgs.Column.SortMemberPath);
+            ListSortDirection direction = last != null && last.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
             foreach (DataGridColumn column in this.Columns)
             {
                 column.SortDirection = null;
@@ -69,9 +72,18 @@ namespace Telerik.Windows.Controls
                 string member = filter.Key.SortMemberPath;
                 Type type = itemType.GetProperty(member).PropertyType;
                 type = Nullable.GetUnderlyingType(type) ?? type;
-                filterDescriptors.Add(type == typeof(string)
-                    ? new FilterDescriptor { Member = member, Operator = FilterOperator.Contains, Value = filter.Value.Text }
-                    : new FilterDescriptor { Member = member, Operator = FilterOperator.IsEqualTo, Value = Convert.ChangeType(filter.Value.Text, type, CultureInfo.CurrentCulture) });
+                object value;
+                try
+                {
+                    value = type == typeof(string) ? filter.Value.Text : Convert.ChangeType(filter.Value.Text, type, CultureInfo.CurrentCulture);
+                }
+                catch (Exception exception) when (exception is FormatException || exception is OverflowException)
+                {
+                    // A value of another type filters nothing, as an empty box.
+                    continue;
+                }
+
+                filterDescriptors.Add(new FilterDescriptor { Member = member, Operator = type == typeof(string) ? FilterOperator.Contains : FilterOperator.IsEqualTo, Value = value });
             }
             this.FilterDescriptors = filterDescriptors;
         }
