@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Telerik.Sdk.Browser.Properties;
 using Telerik.Sdk.Browser.Utils;
 
 namespace Telerik.Sdk.Browser.Tests
@@ -15,6 +16,31 @@ namespace Telerik.Sdk.Browser.Tests
 
             Assert.AreEqual(rooted, CacheSettings.GetPath(rooted));
             Assert.AreEqual(Path.Combine(Path.GetDirectoryName(typeof(CacheSettings).Assembly.Location), "Cache"), CacheSettings.GetPath("Cache"));
+        }
+
+        [TestMethod]
+        public void PagesFolderHasItsImagesAfterTheCacheFolderIsChosen()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "sdk-pages-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                foreach (string cacheFolder in new[] { Path.Combine(root, "Cache"), Path.Combine(root, "Chosen", "SamplesCache") })
+                {
+                    Settings.Default.SamplesCacheFolder = cacheFolder;
+
+                    File.WriteAllText(CacheSettings.GetRssTransformedHtmlPath("Feed"), "page");
+
+                    string pages = Path.Combine(cacheFolder, "HtmlTemp");
+                    Assert.IsTrue(File.Exists(Path.Combine(pages, "Feed.html")));
+                    Assert.IsTrue(File.Exists(Path.Combine(pages, "new.png")));
+                    Assert.IsTrue(File.Exists(Path.Combine(pages, "updated.png")));
+                }
+            }
+            finally
+            {
+                Settings.Default.Reload();
+                Directory.Delete(root, true);
+            }
         }
 
         [TestMethod]

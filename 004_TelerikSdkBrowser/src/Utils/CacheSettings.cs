@@ -32,10 +32,19 @@ namespace Telerik.Sdk.Browser.Utils
 
         /// <summary>
         /// Generated pages, their images and build logs; emptied when a new version starts first.
+        /// Made with the state images when missing, wherever the samples cache folder now is.
         /// </summary>
         public static string HtmlTemp
         {
-            get { return Path.Combine(CacheFolder, "HtmlTemp"); }
+            get
+            {
+                string htmlTemp = Path.Combine(CacheFolder, "HtmlTemp");
+                if (!Directory.Exists(htmlTemp))
+                {
+                    FileSystem.Instance.DirectoryCopy(Path.Combine(ExecutingDirectory, "Resources", "Images"), htmlTemp);
+                }
+                return htmlTemp;
+            }
         }
 
         /// <summary>
