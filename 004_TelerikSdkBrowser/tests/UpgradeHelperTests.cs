@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Xml.Linq;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Telerik.Sdk.Browser.Models;
 using Telerik.Sdk.Browser.Properties;
@@ -13,7 +15,8 @@ namespace Telerik.Sdk.Browser.Tests
 {
     /// <summary>
     /// Upgrades a cached sample that the test writes, through 002's file-based back end, against
-    /// a dependencies folder holding an ORM assembly the test builds.
+    /// a dependencies folder holding an ORM assembly the test builds, set as the program's setting
+    /// is: relative to the program's folder.
     /// </summary>
     [TestClass]
     public class UpgradeHelperTests
@@ -26,10 +29,11 @@ namespace Telerik.Sdk.Browser.Tests
         [TestInitialize]
         public void CreateFolders()
         {
-            root = Path.Combine(Path.GetTempPath(), "sdk-upgrade-" + Guid.NewGuid().ToString("N"));
+            string name = "sdk-upgrade-" + Guid.NewGuid().ToString("N");
+            root = CacheSettings.GetPath(name);
             dependencies = Path.Combine(root, "Dependencies");
             Settings.Default.SamplesCacheFolder = Path.Combine(root, "Cache");
-            Settings.Default["DependenciesFolder"] = dependencies;
+            Settings.Default["DependenciesFolder"] = Path.Combine(name, "Dependencies");
             // The upgrade asks for a Visual Studio utility; none is installed here.
             RequirementsChecker.Instance = new VisualStudio2010Checker();
         }
@@ -46,13 +50,15 @@ namespace Telerik.Sdk.Browser.Tests
         public void CachedSampleIsPointedAtTheChosenServerAndTheDependencies()
         {
             Dll(dependencies, "Telerik.OpenAccess", "2013.2.611.1");
+            File.WriteAllText(Path.Combine(dependencies, "OpenAccess.targets"), "<Project />");
             SampleCache cache = new SampleCache(new Sample { Folder = "Demo", SampleSolution = "Demo.sln" }, null);
             string folder = cache.GetSampleCachedFolderPath();
             Write(folder, "Demo.sln", "Microsoft Visual Studio Solution File, Format Version 11.00\r\n" +
                 "Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"App\", \"App\\App.csproj\", \"{1B2C3D4E-0000-0000-0000-000000000001}\"\r\nEndProject\r\n");
             string project = Write(folder, "App/App.csproj", "<Project ToolsVersion=\"4.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\"><ItemGroup>" +
                 "<Reference Include=\"Telerik.OpenAccess, Version=2012.1.0.0, Culture=neutral, PublicKeyToken=null\"><SpecificVersion>True</SpecificVersion>" +
-                "<HintPath>" + ShippedDependencies + "\\Telerik.OpenAccess.dll</HintPath></Reference><None Include=\"App.config\" /></ItemGroup></Project>");
+                "<HintPath>" + ShippedDependencies + "\\Telerik.OpenAccess.dll</HintPath></Reference><None Include=\"App.config\" /></ItemGroup>" +
+                "<Import Condition=\"Exists('$(MSBuildExtensionsPath)\\OpenAccess.targets')\" Project=\"$(MSBuildExtensionsPath)\\OpenAccess.targets\" /></Project>");
             string config = Write(folder, "App/App.config", "<configuration><connectionStrings><add name=\"Shop\" " +
                 "connectionString=\"data source=.\\SQLEXPRESS;initial catalog=Shop;integrated security=True\" providerName=\"System.Data.SqlClient\" /></connectionStrings></configuration>");
             string refresh = Write(folder, "App/Bin/Telerik.OpenAccess.dll.refresh", ShippedDependencies + "\\Telerik.OpenAccess.dll");
@@ -66,6 +72,8 @@ namespace Telerik.Sdk.Browser.Tests
             string projectText = File.ReadAllText(project);
             StringAssert.Contains(projectText, "<HintPath>" + Path.Combine(dependencies, "Telerik.OpenAccess.dll") + "</HintPath>");
             StringAssert.Contains(projectText, "Version=2013.2.611.1");
+            string import = XDocument.Parse(projectText).Root.Elements().Single(e => e.Name.LocalName == "Import").Attribute("Project").Value;
+            Assert.IsTrue(File.Exists(Path.Combine(Path.GetDirectoryName(project), import)), import);
             Assert.AreEqual(dependencies + "\\Telerik.OpenAccess.dll", File.ReadAllText(refresh));
             StringAssert.StartsWith(File.ReadAllText(page), "<%@ Register Assembly=\"Telerik.OpenAccess.Web\" Namespace=");
         }

@@ -55,6 +55,15 @@ namespace Telerik.Sdk.Browser.Utils
             get { return Path.Combine(ExecutingDirectory, "Common", "Dependencies"); }
         }
 
+        /// <summary>
+        /// The dependencies folder of the settings as a full path, so that the upgraded projects'
+        /// imports and hint paths find it from their own folders.
+        /// </summary>
+        internal static string GetDependenciesFolder(Settings settings)
+        {
+            return GetPath(settings.DependenciesFolder);
+        }
+
         public static string SharedProjectsFolder
         {
             get { return Path.Combine(ExecutingDirectory, "Common", SharedProjectsFolderName); }

@@ -44,7 +44,7 @@ namespace Telerik.Sdk.Browser.Utils
         {
             get 
             {
-                return this.settings.DependenciesFolder;
+                return CacheSettings.GetDependenciesFolder(this.settings);
             }
         }
 

@@ -281,7 +281,7 @@ namespace Telerik.Sdk.Browser.Utils
 
                 foreach (string assembly in neededAssemblies)
                 {
-                    string sourcePath = Path.Combine(Settings.Default.DependenciesFolder, assembly);
+                    string sourcePath = Path.Combine(CacheSettings.GetDependenciesFolder(Settings.Default), assembly);
                     string destPath = Path.Combine(outputPath, assembly);
 
                     try

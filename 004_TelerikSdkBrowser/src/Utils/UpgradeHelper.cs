@@ -54,8 +54,8 @@ namespace Telerik.Sdk.Browser.Utils
         /// </summary>
         public void ExecuteUpgrade(List<ServerCredentials> connections, SampleCache sampleCache)
         {            
-            openAccessTargetsPath = Path.Combine(this.settings.DependenciesFolder, "OpenAccess.targets");
-            silverlightAssemblyPath = Path.Combine(this.settings.DependenciesFolder, "Silverlight");
+            openAccessTargetsPath = Path.Combine(CacheSettings.GetDependenciesFolder(this.settings), "OpenAccess.targets");
+            silverlightAssemblyPath = Path.Combine(CacheSettings.GetDependenciesFolder(this.settings), "Silverlight");
             this.upgradePaths = sampleCache.Sample.UpgradePaths;
             this.ExecuteUpgradeCore(connections, sampleCache);
             this.ExecuteUpgradeTests(connections, sampleCache);
@@ -103,7 +103,7 @@ namespace Telerik.Sdk.Browser.Utils
                 return;
             }
 
-            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, settings.DependenciesFolder, upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
+            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, CacheSettings.GetDependenciesFolder(settings), upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
             upgrader.Context.UpgradeProjectReferences = true;
             foreach (string projectReference in upgrader.GetProjectReferencesInSolution())
             {
@@ -139,7 +139,7 @@ namespace Telerik.Sdk.Browser.Utils
             {
                 return;
             }
-            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, settings.DependenciesFolder, upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
+            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, CacheSettings.GetDependenciesFolder(settings), upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
             upgrader.Context.UpgradeConnectionStrings = true;
             upgrader.Context.OpenAccessTargetsFileName = openAccessTargetsPath;
             upgrader.Context.ForceUpgrade = true;
@@ -163,8 +163,8 @@ namespace Telerik.Sdk.Browser.Utils
             upgrader.UpgradeProject();
             // Runs after the reference upgrade so the rewritten files are not overwritten again by
             // the upgrader.
-            UpgradeRefreshFiles(solutionPath, this.settings.DependenciesFolder);
-            ReverseDefaultAspxPatching(solutionPath, this.settings.DependenciesFolder);
+            UpgradeRefreshFiles(solutionPath, CacheSettings.GetDependenciesFolder(this.settings));
+            ReverseDefaultAspxPatching(solutionPath, CacheSettings.GetDependenciesFolder(this.settings));
         }
 
         private void UpgradeRefreshFiles(string solutionPath, string dependenciesPath)
