@@ -1,6 +1,7 @@
 // Stand-in for the maker's tile view: an ItemsControl that shows each item in a RadTileViewItem
-// laid out in a uniform grid, with ContentTemplate as the tiles' content. Maximizing one tile
-// minimizes the others; restoring it restores them all.
+// laid out in a uniform grid, with ContentTemplate as the tiles' content and ItemTemplate as their
+// header (as ItemsControl prepares a headered container). Maximizing one tile minimizes the
+// others; restoring it restores them all.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
