@@ -32,10 +32,19 @@ namespace Telerik.Sdk.Browser.Utils
 
         /// <summary>
         /// Generated pages, their images and build logs; emptied when a new version starts first.
+        /// Made with the state images when missing, wherever the samples cache folder now is.
         /// </summary>
         public static string HtmlTemp
         {
-            get { return Path.Combine(CacheFolder, "HtmlTemp"); }
+            get
+            {
+                string htmlTemp = Path.Combine(CacheFolder, "HtmlTemp");
+                if (!Directory.Exists(htmlTemp))
+                {
+                    FileSystem.Instance.DirectoryCopy(Path.Combine(ExecutingDirectory, "Resources", "Images"), htmlTemp);
+                }
+                return htmlTemp;
+            }
         }
 
         /// <summary>
@@ -44,6 +53,15 @@ namespace Telerik.Sdk.Browser.Utils
         public static string DependenciesSourceFolder
         {
             get { return Path.Combine(ExecutingDirectory, "Common", "Dependencies"); }
+        }
+
+        /// <summary>
+        /// The dependencies folder of the settings as a full path, so that the upgraded projects'
+        /// imports and hint paths find it from their own folders.
+        /// </summary>
+        internal static string GetDependenciesFolder(Settings settings)
+        {
+            return GetPath(settings.DependenciesFolder);
         }
 
         public static string SharedProjectsFolder
