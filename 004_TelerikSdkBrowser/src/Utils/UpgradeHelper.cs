@@ -54,8 +54,9 @@ namespace Telerik.Sdk.Browser.Utils
         /// </summary>
         public void ExecuteUpgrade(List<ServerCredentials> connections, SampleCache sampleCache)
         {            
-            openAccessTargetsPath = Path.Combine(CacheSettings.GetDependenciesFolder(this.settings), "OpenAccess.targets");
-            silverlightAssemblyPath = Path.Combine(CacheSettings.GetDependenciesFolder(this.settings), "Silverlight");
+            string dependenciesFolder = CacheSettings.GetDependenciesFolder(this.settings);
+            openAccessTargetsPath = Path.Combine(dependenciesFolder, "OpenAccess.targets");
+            silverlightAssemblyPath = Path.Combine(dependenciesFolder, "Silverlight");
             this.upgradePaths = sampleCache.Sample.UpgradePaths;
             this.ExecuteUpgradeCore(connections, sampleCache);
             this.ExecuteUpgradeTests(connections, sampleCache);
@@ -139,7 +140,8 @@ namespace Telerik.Sdk.Browser.Utils
             {
                 return;
             }
-            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, CacheSettings.GetDependenciesFolder(settings), upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
+            string dependenciesFolder = CacheSettings.GetDependenciesFolder(this.settings);
+            ReferenceUpgradeManager upgrader = new ReferenceUpgradeManager(solutionPath, dependenciesFolder, upgradePaths, silverlightAssemblyPath, ReferenceUpgradeOption.OpenAccessAssemblies);
             upgrader.Context.UpgradeConnectionStrings = true;
             upgrader.Context.OpenAccessTargetsFileName = openAccessTargetsPath;
             upgrader.Context.ForceUpgrade = true;
@@ -163,8 +165,8 @@ namespace Telerik.Sdk.Browser.Utils
             upgrader.UpgradeProject();
             // Runs after the reference upgrade so the rewritten files are not overwritten again by
             // the upgrader.
-            UpgradeRefreshFiles(solutionPath, CacheSettings.GetDependenciesFolder(this.settings));
-            ReverseDefaultAspxPatching(solutionPath, CacheSettings.GetDependenciesFolder(this.settings));
+            UpgradeRefreshFiles(solutionPath, dependenciesFolder);
+            ReverseDefaultAspxPatching(solutionPath, dependenciesFolder);
         }
 
         private void UpgradeRefreshFiles(string solutionPath, string dependenciesPath)
