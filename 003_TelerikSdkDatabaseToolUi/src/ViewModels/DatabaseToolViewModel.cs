@@ -792,9 +792,9 @@ namespace Telerik.Sdk.DatabaseToolUi.ViewModels
         {
             get
             {
-                // Create needs an existing item selected even though a new name may be typed. OK
-                // stays disabled until something is selected in the list.
-                if (this.DatabaseAction == DatabaseAction.SelectOrCreate && this.SelectedDatabase == null)
+                // Select or create needs an item selected in the list or a new name typed. OK
+                // stays disabled until one of the two is given.
+                if (this.DatabaseAction == DatabaseAction.SelectOrCreate && this.SelectedDatabase == null && string.IsNullOrEmpty(this.DatabaseName))
                 {
                     return false;
                 }
