@@ -71,8 +71,9 @@ namespace Telerik.Sdk.DatabaseEngine
                 var connection = new SqlConnection(this.ConnectionString);
                 var smoConnection = new ServerConnection(connection);
                 var smoServer = new Microsoft.SqlServer.Management.Smo.Server(smoConnection);
-                this.server = new ServerWrapper(smoServer);
-                this.server.Connect();
+                var serverWrapper = new ServerWrapper(smoServer);
+                serverWrapper.Connect();
+                this.server = serverWrapper;
             }
         }
 

@@ -20,10 +20,12 @@ namespace Telerik.Sdk.DatabaseEngine
         private const string ConnectionSucceededMessage = "Connection succeeded!";
 
         /// <summary>
-        /// Cached for the process lifetime; the first isLocal argument decides the contents and
-        /// later calls ignore their argument. Not guarded against concurrent first calls.
+        /// Cached for the process lifetime, until a call asks with the other isLocal argument.
+        /// Not guarded against concurrent first calls.
         /// </summary>
         private static IList<DataServerInformation> serverInformation;
+
+        private static bool serverInformationIsLocal;
 
         /// <summary>
         /// Returns information about the sql servers available.
@@ -32,9 +34,10 @@ namespace Telerik.Sdk.DatabaseEngine
         /// <returns>List that contains information about the sql servers available.</returns>
         public static IList<DataServerInformation> GetServerInformation(bool isLocal)
         {
-            if (serverInformation == null)
+            if (serverInformation == null || serverInformationIsLocal != isLocal)
             {
                 serverInformation = DatabaseUtils.GetRefreshedServerInformation(isLocal);
+                serverInformationIsLocal = isLocal;
             }
 
             return serverInformation;
@@ -105,7 +108,7 @@ namespace Telerik.Sdk.DatabaseEngine
                                  {
                                      Instance = server.InstanceName,
                                      Name = server.Name,
-                                     Server = server.InstanceName,
+                                     Server = server.NetName,
                                      IsClustered = server.IsClustered,
                                      IsLocal = true,
                                      Version = server.Version
@@ -114,6 +117,10 @@ namespace Telerik.Sdk.DatabaseEngine
             catch (ConnectionFailureException ex)
             {
                 System.Console.WriteLine(ex.ToString());
+            }
+            finally
+            {
+                serverConnection.Disconnect();
             }
 
             return serverInfo;
@@ -153,11 +160,13 @@ namespace Telerik.Sdk.DatabaseEngine
         /// <returns>List with database instances information.</returns>
         public static IList<DatabaseInstance> GetDatabaseInstances(string connectionString)
         {
-            var connection = new SqlConnection(connectionString);
-            var smoConnection = new ServerConnection(connection);
-            var smoServer = new Microsoft.SqlServer.Management.Smo.Server(smoConnection);
+            using (var connection = new SqlConnection(connectionString))
+            {
+                var smoConnection = new ServerConnection(connection);
+                var smoServer = new Microsoft.SqlServer.Management.Smo.Server(smoConnection);
 
-            return DatabaseUtils.GetDatabaseInstances(smoServer);
+                return DatabaseUtils.GetDatabaseInstances(smoServer);
+            }
         }
 
         internal static IList<DatabaseInstance> GetDatabaseInstances(Server server)
@@ -281,12 +290,12 @@ namespace Telerik.Sdk.DatabaseEngine
             if (File.Exists(path))
             {
                 var fileInfo = new FileInfo(path);
-                // Extension comparison is case sensitive, so ".SQL" or ".MDF" gives Unknown.
-                if (fileInfo.Extension.Equals(".sql"))
+                // Extension comparison ignores case, as Windows file names do.
+                if (fileInfo.Extension.Equals(".sql", StringComparison.OrdinalIgnoreCase))
                 {
                     return AssetType.Sql;
                 }
-                else if (fileInfo.Extension.Equals(".mdf"))
+                else if (fileInfo.Extension.Equals(".mdf", StringComparison.OrdinalIgnoreCase))
                 {
                     return AssetType.Mdf;
                 }

@@ -63,7 +63,7 @@ namespace Telerik.Sdk.DatabaseEngine.Tests
 
                 Assert.AreEqual(AssetType.Sql, DatabaseUtils.GetAssetType(Path.Combine(folder, "a.sql")));
                 Assert.AreEqual(AssetType.Mdf, DatabaseUtils.GetAssetType(Path.Combine(folder, "a.mdf")));
-                Assert.AreEqual(AssetType.Unknown, DatabaseUtils.GetAssetType(Path.Combine(folder, "b.SQL")));
+                Assert.AreEqual(AssetType.Sql, DatabaseUtils.GetAssetType(Path.Combine(folder, "b.SQL")));
                 Assert.AreEqual(AssetType.Unknown, DatabaseUtils.GetAssetType(Path.Combine(folder, "missing.sql")));
             }
             finally

@@ -1012,8 +1012,8 @@ namespace Telerik.Sdk.DatabaseToolUi.ViewModels
             }
 
             var fileInfo = new System.IO.FileInfo(this.AttachFile);
-            // The extension check is case-sensitive: ".MDF" is refused.
-            if (!fileInfo.Extension.Equals(".mdf"))
+            // The extension check ignores case, as Windows file names do.
+            if (!fileInfo.Extension.Equals(".mdf", StringComparison.OrdinalIgnoreCase))
             {
                 this.ShowMessage("The file has an extension different from .mdf.");
                 return false;
@@ -1058,8 +1058,8 @@ namespace Telerik.Sdk.DatabaseToolUi.ViewModels
             }
 
             var fileInfo = new System.IO.FileInfo(this.ExecuteFile);
-            // The extension check is case-sensitive: ".SQL" is refused.
-            if (!fileInfo.Extension.Equals(".sql"))
+            // The extension check ignores case, as Windows file names do.
+            if (!fileInfo.Extension.Equals(".sql", StringComparison.OrdinalIgnoreCase))
             {
                 this.ShowMessage("The file has an extension different from .sql.");
                 return false;
