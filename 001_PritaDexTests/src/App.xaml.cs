@@ -51,9 +51,9 @@ namespace PritaDexTests
             try
             {
                 string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
-                // Double quotes become single quotes and line breaks become \n so the message
-                // stays a valid JavaScript string literal inside Eval.
-                errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", "\\n");
+                // Backslashes are doubled, double quotes become single quotes and line breaks
+                // become \n so the message stays a valid JavaScript string literal inside Eval.
+                errorMsg = errorMsg.Replace("\\", "\\\\").Replace('"', '\'').Replace("\r\n", "\\n").Replace("\n", "\\n");
 
                 // Any failure while reporting is caught and ignored, so reporting an error can
                 // never raise another unhandled exception.

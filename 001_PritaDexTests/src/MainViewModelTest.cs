@@ -318,7 +318,7 @@ namespace PritaDexTests
         public void PageIndexPorpertyTest()
         {
             int expectedValue = 2;
-            carRepositoryMock.GetCarsCalled = true;
+            carRepositoryMock.GetCarsCalled = false;
 
             modelMock.PageIndex = expectedValue;
 
