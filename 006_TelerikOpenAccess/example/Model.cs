@@ -1,6 +1,7 @@
 namespace RentalExample
 {
 	using System;
+	using System.Collections.Generic;
 	using Telerik.OpenAccess;
 	using Telerik.OpenAccess.Metadata;
 	using Telerik.OpenAccess.SPI;
@@ -56,6 +57,7 @@ namespace RentalExample
 		public string Model { get; set; }
 		public int CategoryId { get; set; }
 		public Category Category { get; set; }
+		public List<string> Extras { get; set; }
 	}
 
 	public class Customer : RentalEntity
@@ -91,7 +93,7 @@ namespace RentalExample
 					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Name", length: 40 ) ),
 				new MetaPersistentType( typeof( Car ), OptimisticConcurrencyControlStrategy.Changed,
 					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Make", length: 32 ),
-					new MetaPrimitiveMember( "Model", length: 32 ), new MetaPrimitiveMember( "CategoryId" ), carCategory ),
+					new MetaPrimitiveMember( "Model", length: 32 ), new MetaPrimitiveMember( "CategoryId" ), new MetaPrimitiveMember( "Extras" ), carCategory ),
 				new MetaPersistentType( typeof( Customer ), OptimisticConcurrencyControlStrategy.All,
 					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Name", length: 64 ),
 					new MetaPrimitiveMember( "Phone", length: 20 ) ) );

@@ -199,6 +199,18 @@ namespace Telerik.OpenAccess.Ria.Extensions.Tests
 		}
 
 		[TestMethod]
+		public void UpdateReplacesTheItemsOfAStoredCollection()
+		{
+			Change<Car>( database, c => c.Extras = new List<string> { "GPS" } );
+			Car original = Client( StoredCar( 1 ) );
+			Car client = Client( original );
+			client.Extras = new List<string> { "GPS", "Child seat" };
+			Submit( new ChangeSetEntry( client, original, DomainOperation.Update ) );
+
+			CollectionAssert.AreEqual( new[] { "GPS", "Child seat" }, ( (Car)service.Received.Single() ).Extras );
+		}
+
+		[TestMethod]
 		public void DeleteRemovesTheStoredInstance()
 		{
 			ChangeSet changeSet = Submit( new ChangeSetEntry( Client( StoredCar( 2 ) ), null, DomainOperation.Delete ) );

@@ -469,12 +469,13 @@ namespace Telerik.OpenAccess.Ria
                     IList storeList = pi.GetValue(target, null) as IList;
 
                     // Collections are filled only for Insert and Update entries, and only when
-                    // both the client value and the target value exist. A target collection that
-                    // is null or not an IList is left untouched.
+                    // both the client value and the target value exist; the target's items are then
+                    // replaced. A target collection that is null or not an IList is left untouched.
                     if (ai.entry.Operation == DomainOperation.Insert || ai.entry.Operation == DomainOperation.Update)
                     {
                         if (clientEnumerable != null && storeList != null)
                         {
+                            storeList.Clear();
                             if (associated)
                             {
                                 // When associations are known, the list gets the stored objects
