@@ -48,6 +48,7 @@ namespace RentalExample
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }
+		public IList<Car> Cars { get; set; }
 	}
 
 	public class Car : RentalEntity
@@ -87,10 +88,11 @@ namespace RentalExample
 		private static MetadataContainer CreateMetadata()
 		{
 			MetaNavigationMember carCategory = new MetaNavigationMember( "Category" );
-			new MetaForeignKeyAssociation( "Car_Category", carCategory, null );
+			MetaNavigationMember categoryCars = new MetaNavigationMember( "Cars" );
+			new MetaForeignKeyAssociation( "Car_Category", carCategory, categoryCars );
 			return new MetadataContainer( OptimisticConcurrencyControlStrategy.Changed,
 				new MetaPersistentType( typeof( Category ), OptimisticConcurrencyControlStrategy.Version,
-					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Name", length: 40 ) ),
+					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Name", length: 40 ), categoryCars ),
 				new MetaPersistentType( typeof( Car ), OptimisticConcurrencyControlStrategy.Changed,
 					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Make", length: 32 ),
 					new MetaPrimitiveMember( "Model", length: 32 ), new MetaPrimitiveMember( "CategoryId" ), new MetaPrimitiveMember( "Extras" ), carCategory ),

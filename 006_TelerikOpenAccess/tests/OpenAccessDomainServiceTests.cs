@@ -158,6 +158,18 @@ namespace Telerik.OpenAccess.Ria.Extensions.Tests
 		}
 
 		[TestMethod]
+		public void TheOtherEndOfAnAssociationNamesItsOwnMemberFirst()
+		{
+			PropertyDescriptor cars = description.GetTypeDescriptor( typeof( Category ) ).GetProperties()[ "Cars" ];
+			AssociationAttribute association = (AssociationAttribute)cars.Attributes[ typeof( AssociationAttribute ) ];
+
+			Assert.AreEqual( "Car_Category", association.Name );
+			Assert.AreEqual( "Cars", association.ThisKey );
+			Assert.AreEqual( "Category", association.OtherKey );
+			Assert.IsFalse( association.IsForeignKey );
+		}
+
+		[TestMethod]
 		public void HiddenKeyAndVersionGoOutAndComeBack()
 		{
 			PropertyDescriptor hidden = description.GetTypeDescriptor( typeof( Category ) ).GetProperties()[ "OpenAccessGenerated" ];

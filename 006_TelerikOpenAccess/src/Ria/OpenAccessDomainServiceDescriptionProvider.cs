@@ -301,13 +301,15 @@ namespace Telerik.OpenAccess.Ria
 			if( navProperty != null )
 			{
 				Metadata.MetaAssociation association = navProperty.Association;
+				// The member's own end comes first; only the source end holds a foreign key.
+				bool isSource = association.SourceEnd == navProperty;
 				StringBuilder thisEnd = new StringBuilder();
 				StringBuilder otherEnd = new StringBuilder();
-				this.AppendPropertyNameToStringBuilder( thisEnd, association.SourceEnd );
-				this.AppendPropertyNameToStringBuilder( otherEnd, association.TargetEnd );
+				this.AppendPropertyNameToStringBuilder( thisEnd, isSource ? association.SourceEnd : association.TargetEnd );
+				this.AppendPropertyNameToStringBuilder( otherEnd, isSource ? association.TargetEnd : association.SourceEnd );
 
 				AssociationAttribute ret = new AssociationAttribute( association.Name, thisEnd.ToString(), otherEnd.ToString() );
-				ret.IsForeignKey = association is Metadata.MetaForeignKeyAssociation;
+				ret.IsForeignKey = isSource && association is Metadata.MetaForeignKeyAssociation;
 				return ret;
 			}
 			return null;
