@@ -632,9 +632,10 @@ namespace Telerik.OpenAccess.Ria
                 }
                 catch (Exception ex)
                 {
-                    // Failure is recorded only as a validation error on the entry; the method
-                    // still returns true.
+                    // Failure is recorded as a validation error on the entry, and the method
+                    // returns false.
                     this.Report(cse, ex.Message, Error_ObjectNotCreated, ex.StackTrace, null, false);
+                    return false;
                 }
             }
             return true;
@@ -760,7 +761,7 @@ namespace Telerik.OpenAccess.Ria
                 {
                     // Elements are compared pairwise in enumeration order, so the same items in a
                     // different order count as a change.
-                    if (this.IsDifferent(eor.Current, ecl.Current, eor.Current.GetType()))
+                    if (this.IsDifferent(eor.Current, ecl.Current, eor.Current == null ? typeof(object) : eor.Current.GetType()))
                     {
                         return true;
                     }
@@ -907,22 +908,22 @@ namespace Telerik.OpenAccess.Ria
             {
                 return false;
             }
-            // The generic interface definitions are compared against the type's own generic
-            // definition. Non-generic types are checked against the non-generic collection
-            // interfaces instead.
+            // The generic interface definitions are looked for among the generic definitions of
+            // the type and of its interfaces. Non-generic types are checked against the
+            // non-generic collection interfaces instead.
             if (t.IsGenericType)
             {
-                Type gt = t.GetGenericTypeDefinition();
-                // can use IsAssignableFrom here
-                if (typeof(System.Collections.Generic.ICollection<>).IsAssignableFrom(gt))
+                List<Type> gt = t.GetInterfaces().Where(i => i.IsGenericType).Select(i => i.GetGenericTypeDefinition()).ToList();
+                gt.Add(t.GetGenericTypeDefinition());
+                if (gt.Contains(typeof(System.Collections.Generic.ICollection<>)))
                 {
                     return true;
                 }
-                if (typeof(System.Collections.Generic.IList<>).IsAssignableFrom(gt))
+                if (gt.Contains(typeof(System.Collections.Generic.IList<>)))
                 {
                     return true;
                 }
-                if (typeof(System.Collections.Generic.IDictionary<,>).IsAssignableFrom(gt))
+                if (gt.Contains(typeof(System.Collections.Generic.IDictionary<,>)))
                 {
                     return true;
                 }
