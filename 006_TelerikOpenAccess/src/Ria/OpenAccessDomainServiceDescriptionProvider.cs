@@ -291,6 +291,8 @@ namespace Telerik.OpenAccess.Ria
 			}
 
 			_model = model.Metadata;
+			// The context was only needed for its metadata.
+			model.Dispose();
 			// Without metadata, the strategy falls back to All.
 			_ccStrategy = _model != null ? _model.DefaultMapping.OptimisticConcurrencyControlStrategy : OptimisticConcurrencyControlStrategy.All;
 		}
