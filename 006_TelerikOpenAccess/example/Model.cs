@@ -1,6 +1,7 @@
 namespace RentalExample
 {
 	using System;
+	using System.Collections.Generic;
 	using Telerik.OpenAccess;
 	using Telerik.OpenAccess.Metadata;
 	using Telerik.OpenAccess.SPI;
@@ -47,6 +48,7 @@ namespace RentalExample
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }
+		public IList<Car> Cars { get; set; }
 	}
 
 	public class Car : RentalEntity
@@ -56,6 +58,7 @@ namespace RentalExample
 		public string Model { get; set; }
 		public int CategoryId { get; set; }
 		public Category Category { get; set; }
+		public List<string> Extras { get; set; }
 	}
 
 	public class Customer : RentalEntity
@@ -85,13 +88,14 @@ namespace RentalExample
 		private static MetadataContainer CreateMetadata()
 		{
 			MetaNavigationMember carCategory = new MetaNavigationMember( "Category" );
-			new MetaForeignKeyAssociation( "Car_Category", carCategory, null );
+			MetaNavigationMember categoryCars = new MetaNavigationMember( "Cars" );
+			new MetaForeignKeyAssociation( "Car_Category", carCategory, categoryCars );
 			return new MetadataContainer( OptimisticConcurrencyControlStrategy.Changed,
 				new MetaPersistentType( typeof( Category ), OptimisticConcurrencyControlStrategy.Version,
-					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Name", length: 40 ) ),
+					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Name", length: 40 ), categoryCars ),
 				new MetaPersistentType( typeof( Car ), OptimisticConcurrencyControlStrategy.Changed,
 					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Make", length: 32 ),
-					new MetaPrimitiveMember( "Model", length: 32 ), new MetaPrimitiveMember( "CategoryId" ), carCategory ),
+					new MetaPrimitiveMember( "Model", length: 32 ), new MetaPrimitiveMember( "CategoryId" ), new MetaPrimitiveMember( "Extras" ), carCategory ),
 				new MetaPersistentType( typeof( Customer ), OptimisticConcurrencyControlStrategy.All,
 					new MetaPrimitiveMember( "Id", isIdentity: true ), new MetaPrimitiveMember( "Name", length: 64 ),
 					new MetaPrimitiveMember( "Phone", length: 20 ) ) );

@@ -158,6 +158,18 @@ namespace Telerik.OpenAccess.Ria.Extensions.Tests
 		}
 
 		[TestMethod]
+		public void TheOtherEndOfAnAssociationNamesItsOwnMemberFirst()
+		{
+			PropertyDescriptor cars = description.GetTypeDescriptor( typeof( Category ) ).GetProperties()[ "Cars" ];
+			AssociationAttribute association = (AssociationAttribute)cars.Attributes[ typeof( AssociationAttribute ) ];
+
+			Assert.AreEqual( "Car_Category", association.Name );
+			Assert.AreEqual( "Cars", association.ThisKey );
+			Assert.AreEqual( "Category", association.OtherKey );
+			Assert.IsFalse( association.IsForeignKey );
+		}
+
+		[TestMethod]
 		public void HiddenKeyAndVersionGoOutAndComeBack()
 		{
 			PropertyDescriptor hidden = description.GetTypeDescriptor( typeof( Category ) ).GetProperties()[ "OpenAccessGenerated" ];
@@ -196,6 +208,18 @@ namespace Telerik.OpenAccess.Ria.Extensions.Tests
 			Assert.AreSame( changeSet.ChangeSetEntries[ 0 ].Entity, service.Received.Single() );
 			Assert.AreEqual( "Lancia", StoredCar( 1 ).Make );
 			Assert.AreEqual( "Punto", StoredCar( 1 ).Model );
+		}
+
+		[TestMethod]
+		public void UpdateReplacesTheItemsOfAStoredCollection()
+		{
+			Change<Car>( database, c => c.Extras = new List<string> { "GPS" } );
+			Car original = Client( StoredCar( 1 ) );
+			Car client = Client( original );
+			client.Extras = new List<string> { "GPS", "Child seat" };
+			Submit( new ChangeSetEntry( client, original, DomainOperation.Update ) );
+
+			CollectionAssert.AreEqual( new[] { "GPS", "Child seat" }, ( (Car)service.Received.Single() ).Extras );
 		}
 
 		[TestMethod]
