@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Telerik.Sdk.Browser.Properties;
@@ -56,6 +57,64 @@ namespace Telerik.Sdk.Browser.Tests
 
             CollectionAssert.AreEqual(new[] { "localhost|Rental", @"localhost\SQLEXPRESS|Shop" }, cache.Databases.Select(x => x.ToString()).ToArray());
             Assert.AreEqual(@";localhost|Rental;localhost\SQLEXPRESS|Shop", Settings.Default.CachedDatabases);
+        }
+
+        [TestMethod]
+        public void RemovingADatabaseLeavesALongerNameThatHoldsIt()
+        {
+            cache.AddDatabaseToLocalCache("localhost", "Shop2");
+            cache.AddDatabaseToLocalCache("localhost", "Shop");
+
+            cache.RemoveDatabaseFromLocalCache("localhost", "Shop");
+
+            Assert.AreEqual(";localhost|Shop2", Settings.Default.CachedDatabases);
+        }
+
+        [TestMethod]
+        public void RefreshShowsTheFoundDatabasesOnlyWithTheSavedOnes()
+        {
+            Settings.Default.CachedDatabases = ";localhost|Shop;localhost|Rental";
+            var found = new FoundDatabases(cache);
+            DatabaseHelper.Instance = found;
+            try
+            {
+                cache.worker_DoWork(null, null);
+            }
+            finally
+            {
+                DatabaseHelper.Instance = null;
+            }
+
+            Assert.AreSame(found, cache.Databases);
+            Assert.AreEqual(2, found.Count);
+            Assert.IsFalse(found.ShownWhileFilled);
+        }
+
+        /// <summary>
+        /// The servers hold no database; notes whether the cache showed the list of those found
+        /// while the saved ones were added to it.
+        /// </summary>
+        private class FoundDatabases : Collection<DatabaseInstance>, IDatabaseHelper
+        {
+            private readonly LocalCache cache;
+
+            public FoundDatabases(LocalCache cache)
+            {
+                this.cache = cache;
+            }
+
+            public bool ShownWhileFilled { get; private set; }
+
+            public IList<DatabaseInstance> GetLocalDatabases()
+            {
+                return this;
+            }
+
+            protected override void InsertItem(int index, DatabaseInstance item)
+            {
+                this.ShownWhileFilled |= this.cache.Databases == this;
+                base.InsertItem(index, item);
+            }
         }
     }
 }

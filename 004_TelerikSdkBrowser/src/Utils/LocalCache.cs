@@ -45,8 +45,8 @@ namespace Telerik.Sdk.Browser.Utils
             {
                 if (this.databases == null)
                 {
-                    // Loaded lazily and not thread-safe; Refresh replaces this list from a
-                    // background thread.
+                    // Loaded lazily; Refresh fills a new list on a background thread and only
+                    // then puts it in place of this one.
                     this.databases = DatabaseHelper.Instance.GetLocalDatabases();
                 }
 
@@ -102,9 +102,9 @@ namespace Telerik.Sdk.Browser.Utils
                 this.Databases.Remove(itemForRemoval);
 
                 string itemRepresentationInSettings = itemForRemoval.ToString();
-                // The first substring match is used, so an entry that is a prefix of a longer
-                // entry earlier in the string can remove the wrong text.
-                int currentIndexOfForRemovalString = instanceStorage.CachedDatabases.IndexOf(itemRepresentationInSettings);
+                // The whole entry is matched, between its separator and the next one or the end,
+                // so an entry that holds it as part of a longer name is left alone.
+                int currentIndexOfForRemovalString = (instanceStorage.CachedDatabases + SplitSettingsCharacter).IndexOf(SplitSettingsCharacter + itemRepresentationInSettings + SplitSettingsCharacter) + 1;
                 // we exclude the case where the item is in the begining or doesn't exist
                 if (currentIndexOfForRemovalString > 0 && currentIndexOfForRemovalString < instanceStorage.CachedDatabases.Length)
                 {
@@ -130,8 +130,8 @@ namespace Telerik.Sdk.Browser.Utils
         internal void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             // The list is replaced, not merged, so databases added before the refresh survive only
-            // if they are also stored in settings.
-            this.databases = DatabaseHelper.Instance.GetLocalDatabases();
+            // if they are also stored in settings. It is filled before it replaces the shown one.
+            var databases = DatabaseHelper.Instance.GetLocalDatabases();
             
             var settings = Settings.Default;
 
@@ -145,12 +145,14 @@ namespace Telerik.Sdk.Browser.Utils
                 foreach (var instance in savedDatabases)
                 {
                     // The server is matched by Name, as in Add and Remove.
-                    if (!this.databases.Any(x => x.Server.Name.Equals(instance.Server.Name) && x.DatabaseName.Equals(instance.DatabaseName)))
+                    if (!databases.Any(x => x.Server.Name.Equals(instance.Server.Name) && x.DatabaseName.Equals(instance.DatabaseName)))
                     {
-                        this.databases.Add(instance);
+                        databases.Add(instance);
                     }
                 }
             }
+
+            this.databases = databases;
         }
     }
 }
