@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Xml;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Telerik.Sdk.Browser.ContentProviders;
 using Telerik.Sdk.Browser.Models;
@@ -44,6 +45,18 @@ namespace Telerik.Sdk.Browser.Tests
             Assert.IsTrue(File.Exists(Path.Combine(folder, project, project + ".csproj")));
             Assert.IsTrue(File.Exists(Path.Combine(folder, sample.Assets.Single().FileName)));
             Assert.AreEqual(Requirement.RequirementCheckMSSQL, sample.Requirements.Single(x => x.Name == Requirement.RequirementNameMSSQLServer).Code);
+        }
+
+        [TestMethod]
+        public void SampleWithoutComplexityIsLoaded()
+        {
+            var document = new XmlDocument();
+            document.LoadXml("<SDKSample xmlns=\"http://www.telerik.com/OpenAccess/SDK\"><ShortName>Plain</ShortName></SDKSample>");
+
+            Sample sample = SampleDeserializer.Deserialize(document);
+
+            Assert.AreEqual("Plain", sample.ShortName);
+            Assert.AreEqual(0, sample.Complexity);
         }
 
         [TestMethod]

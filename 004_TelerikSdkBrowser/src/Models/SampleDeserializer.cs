@@ -73,9 +73,8 @@ namespace Telerik.Sdk.Browser.Models
             sample.Type = node == null ? null : node.InnerText;
 
             node = sampleMetadataNode.SelectSingleNode("sdk:Complexity", manager);
-            // int.Parse(null) throws ArgumentNullException, so a sample without Complexity fails
-            // to load; the content provider skips only missing files, so this reaches its caller.
-            sample.Complexity = int.Parse(node == null ? null : node.InnerText);
+            // A sample without Complexity keeps the default, 0.
+            sample.Complexity = node == null ? 0 : int.Parse(node.InnerText);
 
             sample.Areas = new List<string>();
             foreach (XmlElement areaNode in sampleMetadataNode.SelectNodes("sdk:Areas/sdk:Area", manager))
