@@ -78,6 +78,27 @@ namespace Telerik.Sdk.Browser.Tests
             StringAssert.StartsWith(File.ReadAllText(page), "<%@ Register Assembly=\"Telerik.OpenAccess.Web\" Namespace=");
         }
 
+        [TestMethod]
+        public void EachConnectionStringGetsTheServerOfItsOwnDatabase()
+        {
+            SampleCache cache = new SampleCache(new Sample { Folder = "Demo", SampleSolution = "Demo.sln" }, null);
+            string folder = cache.GetSampleCachedFolderPath();
+            Write(folder, "Demo.sln", "Microsoft Visual Studio Solution File, Format Version 11.00\r\n" +
+                "Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"App\", \"App\\App.csproj\", \"{1B2C3D4E-0000-0000-0000-000000000001}\"\r\nEndProject\r\n");
+            Write(folder, "App/App.csproj", "<Project ToolsVersion=\"4.0\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\"><ItemGroup><None Include=\"App.config\" /></ItemGroup></Project>");
+            string config = Write(folder, "App/App.config", "<configuration><connectionStrings>" +
+                "<add name=\"Shop\" connectionString=\"data source=.;initial catalog=Shop;integrated security=True\" />" +
+                "<add name=\"Rental\" connectionString=\"data source=.;initial catalog=Rental;integrated security=True\" /></connectionStrings></configuration>");
+            ServerCredentials shop = new ServerCredentials("data source=localhost;initial catalog=Shop;integrated security=True");
+            ServerCredentials rental = new ServerCredentials("data source=server2;initial catalog=Rental;integrated security=True");
+
+            new UpgradeHelper().ExecuteUpgrade(new List<ServerCredentials> { shop, rental }, cache);
+
+            string configText = File.ReadAllText(config);
+            StringAssert.Contains(configText, "name=\"Shop\" connectionString=\"" + shop + "\"");
+            StringAssert.Contains(configText, "name=\"Rental\" connectionString=\"" + rental + "\"");
+        }
+
         private static string Write(string folder, string path, string text)
         {
             path = Path.Combine(folder, path);

@@ -147,14 +147,14 @@ namespace Telerik.Sdk.Browser.Utils
             upgrader.Context.ForceUpgrade = true;
             Dictionary<string, string> connectionsToUpdate = new Dictionary<string, string>();
             List<string> projectConnectionStrings = upgrader.GetConnectionStringsInSolution().ToList();
-            // Each distinct string maps to the first credential matching by database name or
-            // attached file name; Distinct prevents a duplicate key on Add.
+            // Each distinct string maps to the first credential matching by database name or by a
+            // named attached file; Distinct prevents a duplicate key on Add.
             foreach (string projectConnectionString in projectConnectionStrings.Distinct())
             {
                 foreach (ServerCredentials connection in connections)
                 {
                     ServerCredentials projectCredentials = new ServerCredentials(projectConnectionString);
-                    if (projectCredentials.DatabaseName == connection.DatabaseName || projectCredentials.AttachDBFileName == connection.AttachDBFileName)
+                    if (projectCredentials.DatabaseName == connection.DatabaseName || (!string.IsNullOrEmpty(connection.AttachDBFileName) && projectCredentials.AttachDBFileName == connection.AttachDBFileName))
                     {
                         connectionsToUpdate.Add(projectConnectionString, connection.ToString());
                         break;
