@@ -147,27 +147,34 @@ namespace Telerik.Sdk.Browser.ViewModels
 
         public void InializeAssemblies()
         {
-            // Replacing the dictionary first drops any partial result from an earlier failed
-            // attempt.
-            assemblies = new Dictionary<string, string>();
+            // Filled first and stored only when complete, so a failed attempt leaves nothing
+            // behind and the next dialog tries again.
+            var loaded = new Dictionary<string, string>();
 
             KeyValuePair<string, string> assemblyBrowser = this.GetBrowserVersion();
-            assemblies.Add(assemblyBrowser.Key, assemblyBrowser.Value);
+            loaded.Add(assemblyBrowser.Key, assemblyBrowser.Value);
 
             foreach (var assemblyName in this.assembliesNames)
             {
                 var assemblyVersion = this.GetVersionByAssembly(assemblyName.Value);
                 // Add throws on a duplicate key, so display names must differ from each other and
                 // from the kit entry.
-                assemblies.Add(assemblyName.Key, assemblyVersion);
+                loaded.Add(assemblyName.Key, assemblyVersion);
             }
+
+            assemblies = loaded;
         }
 
         public string GetVersionByAssembly(string assemblyPath)
         {
             string exactAssemblyPath = Path.Combine(CacheSettings.DependenciesSourceFolder, assemblyPath);
-            // Reads the assembly name from the file without loading it; a missing file surfaces
-            // here as an exception from the call.
+            // A component whose assembly is missing is listed as not installed.
+            if (!FileSystem.Instance.FileExists(exactAssemblyPath))
+            {
+                return "not installed";
+            }
+
+            // Reads the assembly name from the file without loading it.
             Version assemblyVersion = FileSystem.Instance.GetAssemblyName(exactAssemblyPath).Version;
             string version = this.GetFormattedVersion(assemblyVersion);
             return version;
