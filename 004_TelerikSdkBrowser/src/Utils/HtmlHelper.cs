@@ -73,14 +73,14 @@ namespace Telerik.Sdk.Browser.Utils
                         Directory.CreateDirectory(directoryName);
                     }
 
+                    // Images are copied before the HTML is written, so an exception here leaves no
+                    // HTML and a later call copies them again.
+                    EnsureImagesExist(sample);
+
                     using (StreamWriter writer = new StreamWriter(path))
                     {
                         writer.Write(htmlOut);
                     }
-
-                    // Images are copied only after the HTML is written, so an exception here
-                    // leaves the HTML in place and the images are not copied on later calls.
-                    EnsureImagesExist(sample);
                 }
             }
 

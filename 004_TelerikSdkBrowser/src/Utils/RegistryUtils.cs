@@ -71,6 +71,7 @@ namespace Telerik.Sdk.Browser.Utils
                     RegistryKeyPermissionCheck.ReadSubTree,
                     RegistryRights.ExecuteKey);
 
+                using (regKey)
                 if (regKey != null)
                 {
                     object value = regKey.GetValue(this.SettingsProvider.DocumentsRootPathRegValue);

@@ -15,7 +15,7 @@ namespace Telerik.Sdk.Browser.Utils
         /// This is the pattern that is used to match parts of the RSS feed where object and iframe tags are used.
         /// These tags shouldn't be presented in the transformed html as we cannot handle them.
         /// </summary>
-        private const string Pattern = @"((<|&lt;)\s*object.*?(<|&lt;)\s*/\s*object\s*(>|&gt;))|((<|&lt;)\s*iframe.*?((<|&lt;)\s*/\s*iframe\s*(>|&gt;)|\s*\\s*(>|&gt)))";
+        private const string Pattern = @"((<|&lt;)\s*object.*?(<|&lt;)\s*/\s*object\s*(>|&gt;))|((<|&lt;)\s*iframe.*?((<|&lt;)\s*/\s*iframe\s*(>|&gt;)|\s*/\s*(>|&gt;)))";
 
         /// <summary>
         /// Stores the instance of this class.
@@ -53,9 +53,7 @@ namespace Telerik.Sdk.Browser.Utils
         {
             if (!File.Exists(path))
             {
-                // The path is passed as the message argument and the format text as the file name,
-                // so the message is not formatted with the path.
-                throw new FileNotFoundException("File at location {0} was not found.", path);
+                throw new FileNotFoundException(string.Format("File at location {0} was not found.", path), path);
             }
 
             XmlReaderSettings settings = new XmlReaderSettings();
@@ -162,8 +160,9 @@ namespace Telerik.Sdk.Browser.Utils
                 if (!string.IsNullOrEmpty(filter))
                 {
                     // Removes every item whose title does not contain the filter, so only matching
-                    // items are kept; a filter containing an apostrophe breaks the XPath.
-                    string queryString = string.Format("item[not(contains(./title, '{0}'))]", filter);
+                    // items are kept; a filter containing an apostrophe is quoted with double quotes.
+                    string quote = filter.Contains("'") ? "\"" : "'";
+                    string queryString = string.Format("item[not(contains(./title, {1}{0}{1}))]", filter, quote);
                     XmlNodeList filteredItems = channel.SelectNodes(queryString);
                     foreach (XmlNode item in filteredItems)
                     {

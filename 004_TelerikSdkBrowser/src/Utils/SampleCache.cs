@@ -231,6 +231,10 @@ namespace Telerik.Sdk.Browser.Utils
             var runningVS = Process.GetProcessesByName("devenv");
 
             var processForSample = runningVS.FirstOrDefault(prc => prc.MainWindowTitle.StartsWith(directoryName));
+            foreach (var process in runningVS)
+            {
+                process.Dispose();
+            }
 
             return processForSample != null;
         }

@@ -41,7 +41,10 @@ namespace Telerik.Sdk.Browser.Utils
 
             // The stylesheet is compiled again on every call; nothing is cached between calls.
             XslCompiledTransform XSLT = new XslCompiledTransform();
-            XSLT.Load(XmlReader.Create(stream));
+            using (XmlReader reader = XmlReader.Create(stream, new XmlReaderSettings { CloseInput = true }))
+            {
+                XSLT.Load(reader);
+            }
         
             using (StringWriter writer = new StringWriter())
             {

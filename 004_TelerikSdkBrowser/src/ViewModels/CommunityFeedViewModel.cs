@@ -26,14 +26,24 @@ namespace Telerik.Sdk.Browser.ViewModels
         #region Event Handler(s)
 
         /// <summary>
-        /// Runs on a worker thread; no RunWorkerCompleted handler is attached, so an exception
-        /// thrown here is never observed.
+        /// Runs on a worker thread; an exception thrown here reaches worker_RunWorkerCompleted.
         /// </summary>
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             var content = FeedContentProvider.Content;
 
             HtmlContent = RssUtils.Instance.TransformRssToHtml(content);
+        }
+
+        /// <summary>
+        /// On error the feed view shows the exception's message in place of the feed.
+        /// </summary>
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                HtmlContent = e.Error.Message;
+            }
         }
 
         #endregion Event Handler(s)
@@ -59,6 +69,7 @@ namespace Telerik.Sdk.Browser.ViewModels
         {
             var worker = new BackgroundWorker();
             worker.DoWork += worker_DoWork;
+            worker.RunWorkerCompleted += worker_RunWorkerCompleted;
             worker.RunWorkerAsync();
         }
         #endregion Method(s)

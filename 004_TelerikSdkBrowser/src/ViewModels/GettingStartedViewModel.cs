@@ -61,8 +61,8 @@ namespace Telerik.Sdk.Browser.ViewModels
             var providers = this.ContentProviders.OrderBy(x => x.Order);
             try
             {
-                // Replaced on each run. If one provider throws, the tiles built before it remain
-                // in the list and the rest are skipped.
+                // Replaced on each run. If one provider throws, the rest are skipped and the error
+                // reaches worker_RunWorkerCompleted, which shows the error tile.
                 this.listOfBrowsers = new List<TileBrowser>();
                 foreach (var provider in providers)
                 {
@@ -88,9 +88,10 @@ namespace Telerik.Sdk.Browser.ViewModels
             }
             catch (Exception ex)
             {
-                // This runs on the worker thread, and the message box catches the exception, so
-                // RunWorkerCompleted sees no error.
+                // This runs on the worker thread; after the message box the exception goes on to
+                // RunWorkerCompleted.
                 MessageBox.Show(ex.Message);
+                throw;
             }
 
         }

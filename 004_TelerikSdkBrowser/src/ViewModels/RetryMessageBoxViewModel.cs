@@ -40,6 +40,7 @@ namespace Telerik.Sdk.Browser.ViewModels
         {
             this.Title = title;
             this.TextContent = textContent;
+            this.Result = RetryMessageBoxResult.Cancel;
 
             this.tryAgainCommand = new RelayCommand(o =>
             {
@@ -55,7 +56,7 @@ namespace Telerik.Sdk.Browser.ViewModels
         }
 
         /// <summary>
-        /// Stays at the enum default if the window is closed without either button.
+        /// Stays Cancel if the window is closed without either button.
         /// </summary>
         public RetryMessageBoxResult Result { get; set; }
 
