@@ -171,11 +171,14 @@ namespace Telerik.OpenAccess.Tools
                     catch (Exception)
                     {
                         versionInfo = FileVersionInfo.GetVersionInfo(fileName);
+                        // A file with no parseable file version is ignored.
+                        Version fileVersion;
+                        if (!Version.TryParse(versionInfo.FileVersion, out fileVersion))
+                            continue;
                         assemblyName = new AssemblyName();
                         assemblyName.Name = Path.GetFileNameWithoutExtension(fileName);
                         assemblyName.CodeBase = fileName;
-                        // Throws when the file has no parseable file version.
-                        assemblyName.Version = new Version(versionInfo.FileVersion);
+                        assemblyName.Version = fileVersion;
                     }
 
                     if (Assemblies.Contains(assemblyName))

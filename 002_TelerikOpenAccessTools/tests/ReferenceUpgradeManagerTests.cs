@@ -63,6 +63,17 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
+        public void NativeLibraryInTheProductFolderIsPassedOver()
+        {
+            File.WriteAllText(Path.Combine(product, "bin", "native.dll"), "no version resources");
+            string project = Project(@"App\App.csproj", Reference("Telerik.OpenAccess", Old));
+
+            Upgrade(Manager(Solution(CSharp, @"App\App.csproj")));
+
+            StringAssert.Contains(File.ReadAllText(project), "Include=\"" + Name("Telerik.OpenAccess", New) + "\"");
+        }
+
+        [TestMethod]
         public void ConfigFileAssembliesHandlersAndSectionsAreUpgraded()
         {
             string text = UpgradeProjectFile("Web.config", "<configuration><configSections>" +
