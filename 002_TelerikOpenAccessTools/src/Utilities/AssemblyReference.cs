@@ -99,9 +99,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
         #region Overrides of Object
         public override bool Equals(object objectInstance)
         {
-            // base.Equals does a reference comparison on Object, so this override does not route
-            // to the IEquatable overload.
-            return base.Equals(objectInstance as AssemblyReference);
+            return Equals(objectInstance as AssemblyReference);
         }
 
         /// <summary>

@@ -59,13 +59,9 @@ namespace Telerik.OpenAccess.Tools.Utilities
                 (this.assembly == configReference.assembly);
         }
 
-        /// <summary>
-        /// base.Equals is reference equality, so this override does not route to the field
-        /// comparison above; only IEquatable callers such as List.Remove get field equality.
-        /// </summary>
         public override bool Equals(object objectInstance)
         {
-            return base.Equals(objectInstance as ConfigReference);
+            return Equals(objectInstance as ConfigReference);
         }
 
         /// <summary>

@@ -92,8 +92,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
 
         public override bool Equals(object objectInstance)
         {
-            // Falls back to reference equality through base.Equals, not to the typed Equals above.
-            return base.Equals(objectInstance as ConfigSection);
+            return Equals(objectInstance as ConfigSection);
         }
 
         public override int GetHashCode()

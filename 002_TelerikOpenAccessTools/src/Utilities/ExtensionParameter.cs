@@ -59,8 +59,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
 
         public override bool Equals(object objectInstance)
         {
-            // Falls back to reference equality through base.Equals.
-            return base.Equals(objectInstance as ExtensionParameter);
+            return Equals(objectInstance as ExtensionParameter);
         }
 
         public override int GetHashCode()

@@ -123,8 +123,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
 
         public override bool Equals(object objectInstance)
         {
-            // Falls back to reference equality through base.Equals, not to the typed Equals above.
-            return base.Equals(objectInstance as HttpHandler);
+            return Equals(objectInstance as HttpHandler);
         }
 
         public override int GetHashCode()

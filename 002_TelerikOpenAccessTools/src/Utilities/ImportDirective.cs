@@ -62,8 +62,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
 
         public override bool Equals(object objectInstance)
         {
-            // Falls back to reference equality through base.Equals.
-            return base.Equals(objectInstance as ImportDirective);
+            return Equals(objectInstance as ImportDirective);
         }
 
         public override int GetHashCode()

@@ -61,8 +61,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
         #region Overrides of Object
         public override bool Equals(object objectInstance)
         {
-            // This is a reference comparison through Object, not the IEquatable overload.
-            return base.Equals(objectInstance as ProjectReference);
+            return Equals(objectInstance as ProjectReference);
         }
 
         public override int GetHashCode()

@@ -80,8 +80,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
         #region Overrides of Object
         public override bool Equals(object objectInstance)
         {
-            // This is a reference comparison through Object, not the IEquatable overload.
-            return base.Equals(objectInstance as RegisterDirective);
+            return Equals(objectInstance as RegisterDirective);
         }
 
         public override int GetHashCode()

@@ -76,8 +76,7 @@ namespace Telerik.OpenAccess.Tools.Utilities
         #region Overrides of Object
         public override bool Equals(object objectInstance)
         {
-            // This is a reference comparison through Object, not the IEquatable overload.
-            return base.Equals(objectInstance as RenderExtension);
+            return Equals(objectInstance as RenderExtension);
         }
 
         public override int GetHashCode()
