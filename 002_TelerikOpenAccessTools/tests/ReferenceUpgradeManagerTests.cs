@@ -90,6 +90,19 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
+        public void ConfigFileEntriesLeftAsTheyWereKeepTheirOtherAttributes()
+        {
+            const string section = "<section name=\"other\" type=\"Other.Section, Other\" requirePermission=\"false\" />";
+            const string handler = "<add name=\"other\" verb=\"*\" path=\"other.axd\" type=\"Other.Handler, Other\" preCondition=\"integratedMode\" />";
+            string text = UpgradeProjectFile("Web.config", "<configuration><configSections>" + section + "</configSections>" +
+                "<system.web><compilation><assemblies><add assembly=\"" + Name("Telerik.OpenAccess", Old) + "\" /></assemblies></compilation></system.web>" +
+                "<system.webServer><handlers>" + handler + "</handlers></system.webServer></configuration>");
+
+            StringAssert.Contains(text, section);
+            StringAssert.Contains(text, handler);
+        }
+
+        [TestMethod]
         public void PageRegisterAndAssemblyDirectivesAreUpgraded()
         {
             string text = UpgradeProjectFile("Default.aspx", "<%@ Page Language=\"C#\" %>\r\n" +

@@ -366,14 +366,15 @@ namespace Telerik.OpenAccess.Tools.Utilities
                 {
                     foreach (XmlElement httpHandlerNode in nodeList)
                     {
-                        // Only Action, Name and Type are filled in, while HttpHandler.Equals also
-                        // compares Path, Verb and Validate. An existing element with any of those
-                        // set therefore never matches; it is removed and then re-appended from the
-                        // list.
+                        // Filled as on read, since HttpHandler.Equals compares all six fields; an
+                        // element whose entry is unchanged keeps its other attributes.
                         HttpHandler httpHandler = new HttpHandler();
                         httpHandler.Action = httpHandlerNode.LocalName;
                         httpHandler.Name = httpHandlerNode.GetAttribute("name");
                         httpHandler.Type = httpHandlerNode.GetAttribute("type");
+                        httpHandler.Path = httpHandlerNode.GetAttribute("path");
+                        httpHandler.Verb = httpHandlerNode.GetAttribute("verb");
+                        httpHandler.Validate = httpHandlerNode.GetAttribute("validate");
                         if (!httpHandlersCopy.Remove(httpHandler))
                         {
                             httpHandlersNode.RemoveChild(httpHandlerNode);
@@ -428,12 +429,15 @@ namespace Telerik.OpenAccess.Tools.Utilities
                 {
                     foreach (XmlElement serverHandlerNode in nodeList)
                     {
-                        // Same matching as WriteHttpHandlers: only Action, Name and Type are set
-                        // before the comparison.
+                        // Same matching as WriteHttpHandlers: all six fields are set before the
+                        // comparison.
                         HttpHandler httpHandler = new HttpHandler();
                         httpHandler.Action = serverHandlerNode.LocalName;
                         httpHandler.Name = serverHandlerNode.GetAttribute("name");
                         httpHandler.Type = serverHandlerNode.GetAttribute("type");
+                        httpHandler.Path = serverHandlerNode.GetAttribute("path");
+                        httpHandler.Verb = serverHandlerNode.GetAttribute("verb");
+                        httpHandler.Validate = serverHandlerNode.GetAttribute("validate");
                         if (!httpHandlersCopy.Remove(httpHandler))
                         {
                             serverHandlersNode.RemoveChild(serverHandlerNode);
@@ -486,12 +490,13 @@ namespace Telerik.OpenAccess.Tools.Utilities
                 {
                     foreach (XmlElement configSectionNode in nodeList)
                     {
-                        // AllowLocation and AllowDefinition stay null here but take part in
-                        // ConfigSection.Equals, so a section that has either attribute is removed
-                        // and re-appended.
+                        // Filled as on read, since all four fields take part in
+                        // ConfigSection.Equals.
                         ConfigSection configSection = new ConfigSection();
                         configSection.Name = configSectionNode.GetAttribute("name");
                         configSection.Type = configSectionNode.GetAttribute("type");
+                        configSection.AllowLocation = configSectionNode.GetAttribute("allowLocation");
+                        configSection.AllowDefinition = configSectionNode.GetAttribute("allowDefinition");
                         if (!configSectionsCopy.Remove(configSection))
                         {
                             configSectionsNode.RemoveChild(configSectionNode);
