@@ -74,6 +74,20 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
+        public void UnchangedReferencesKeepTheirElementsInEachItemGroup()
+        {
+            const string grid = "<Reference Include=\"Vendor.Grid\"><HintPath>lib\\Vendor.Grid.dll</HintPath><EmbedInteropTypes>False</EmbedInteropTypes></Reference>";
+            string project = Project(@"App\App.csproj", "<Reference Include=\"System.Xml\" />",
+                "<ItemGroup>" + grid + Reference("Telerik.OpenAccess", Old) + "</ItemGroup>");
+
+            Upgrade(Manager(Solution(CSharp, @"App\App.csproj")));
+
+            string text = File.ReadAllText(project);
+            StringAssert.Contains(text, "<EmbedInteropTypes>False</EmbedInteropTypes>");
+            Assert.AreEqual(1, Regex.Matches(text, "System.Xml").Count);
+        }
+
+        [TestMethod]
         public void ConfigFileAssembliesHandlersAndSectionsAreUpgraded()
         {
             string text = UpgradeProjectFile("Web.config", "<configuration><configSections>" +
@@ -226,6 +240,20 @@ namespace Telerik.OpenAccess.Tools.Tests
 
             StringAssert.Contains(File.ReadAllText(solution), "\"Lib\\Lib.csproj\"");
             StringAssert.Contains(File.ReadAllText(app), "<ProjectReference Include=\"..\\Lib\\Lib.csproj\" />");
+        }
+
+        [TestMethod]
+        public void ProjectReferenceLeftAsItWasKeepsItsElement()
+        {
+            const string kept = "<ProjectReference Include=\"..\\Lib\\Lib.csproj\"><Project>{00000000-0000-0000-0000-00000000000B}</Project><Name>Lib</Name><Private>False</Private></ProjectReference>";
+            string app = Project(@"App\App.csproj", kept + "<ProjectReference Include=\"..\\Old\\Old.csproj\" />");
+            ReferenceUpgradeManager manager = Manager(Solution(CSharp, @"App\App.csproj"));
+            manager.Context.UpgradeProjectReferences = true;
+
+            manager.SetProjectReferencesToUpdate(new Dictionary<string, string> { { @"..\Old\Old.csproj", @"..\New\New.csproj" } });
+            Assert.IsTrue(manager.UpgradeProject());
+
+            StringAssert.Contains(File.ReadAllText(app), "<Private>False</Private>");
         }
 
         [TestMethod]

@@ -156,34 +156,43 @@ namespace Telerik.OpenAccess.Tools.Utilities
         }
 
         /// <summary>
-        /// Syncs the first ItemGroup that holds a Reference with the in-memory list. Any file
+        /// Syncs the References of every ItemGroup, as read, with the in-memory list. Any file
         /// element that has no match is removed, and any list entry that has no element is
-        /// appended. If no such ItemGroup exists, nothing is written.
+        /// appended to the first ItemGroup that holds a Reference, or to a new ItemGroup when
+        /// there is none.
         /// </summary>
         private void WriteAssemblyReferences(XmlDocument document, XmlNamespaceManager manager)
         {
             XmlNode assemblyReferencesNode = document.SelectSingleNode("prj:Project/prj:ItemGroup[prj:Reference]", manager);
+            if (assemblyReferencesNode == null && this.AssemblyReferences.Count > 0)
+            {
+                assemblyReferencesNode = document.DocumentElement.AppendChild(document.CreateElement("ItemGroup", document.DocumentElement.NamespaceURI));
+            }
             if (assemblyReferencesNode != null)
             {
                 // Works on a copy so that removing matched entries leaves the public list
                 // unchanged.
                 AssemblyReferences writtenReferences = new AssemblyReferences(this.AssemblyReferences);
-                XmlNodeList referenceNodes = assemblyReferencesNode.SelectNodes("prj:Reference", manager);
+                XmlNodeList referenceNodes = document.SelectNodes("prj:Project/prj:ItemGroup/prj:Reference", manager);
                 if (referenceNodes != null)
                 {
                     AssemblyReference reference;
                     foreach (XmlElement referenceElement in referenceNodes)
                     {
-                        // The probe carries only Include and Exclude, but Remove relies on the
-                        // full IEquatable match. An element whose list entry has a Name, HintPath
-                        // or other child value therefore never matches, so the element is removed
-                        // and the entry is appended again.
+                        // The probe is filled as on read, since Remove relies on the full
+                        // IEquatable match; an unchanged reference keeps its element.
                         reference = new AssemblyReference();
                         reference.Include = referenceElement.GetAttribute("Include");
                         reference.Exclude = referenceElement.GetAttribute("Exclude");
+                        reference.Condition = referenceElement.GetAttribute("Condition");
+                        reference.Name = ChildText(referenceElement, "prj:Name", manager);
+                        reference.Aliases = ChildText(referenceElement, "prj:Aliases", manager);
+                        reference.CopyLocal = ChildText(referenceElement, "prj:Private", manager);
+                        reference.HintPath = ChildText(referenceElement, "prj:HintPath", manager);
+                        reference.SpecificVersion = ChildText(referenceElement, "prj:SpecificVersion", manager);
                         // RemoveChild during foreach works because SelectNodes returns a snapshot
                         // list rather than a live child collection.
-                        if (!writtenReferences.Remove(reference)) { assemblyReferencesNode.RemoveChild(referenceElement); }
+                        if (!writtenReferences.Remove(reference)) { referenceElement.ParentNode.RemoveChild(referenceElement); }
                     }
                 }
                 string currentNamespace;
@@ -233,26 +242,31 @@ namespace Telerik.OpenAccess.Tools.Utilities
         }
 
         /// <summary>
-        /// Same sync as for assembly references, limited to the first ItemGroup that holds a
-        /// ProjectReference.
+        /// Same sync as for assembly references, for the ProjectReferences; new ones go to the
+        /// first ItemGroup that holds a ProjectReference, or to a new ItemGroup.
         /// </summary>
         private void WriteProjectReferences(XmlDocument document, XmlNamespaceManager manager)
         {
             XmlNode projectReferencesNode = document.SelectSingleNode("prj:Project/prj:ItemGroup[prj:ProjectReference]", manager);
+            if (projectReferencesNode == null && this.ProjectReferences.Count > 0)
+            {
+                projectReferencesNode = document.DocumentElement.AppendChild(document.CreateElement("ItemGroup", document.DocumentElement.NamespaceURI));
+            }
             if (projectReferencesNode != null)
             {
                 ProjectReferences writtenReferences = new ProjectReferences(this.ProjectReferences);
-                XmlNodeList referenceNodes = projectReferencesNode.SelectNodes("prj:ProjectReference", manager);
+                XmlNodeList referenceNodes = document.SelectNodes("prj:Project/prj:ItemGroup/prj:ProjectReference", manager);
                 if (referenceNodes != null)
                 {
                     ProjectReference reference;
                     foreach (XmlElement referenceElement in referenceNodes)
                     {
-                        // The probe has only Include, so an entry with a Name or Project GUID will
-                        // not match, and its element is replaced by a freshly written one.
+                        // Filled as on read, so an unchanged entry keeps its element.
                         reference = new ProjectReference();
                         reference.Include = referenceElement.GetAttribute("Include");
-                        if (!writtenReferences.Remove(reference)) { projectReferencesNode.RemoveChild(referenceElement); }
+                        reference.Name = ChildText(referenceElement, "prj:Name", manager);
+                        reference.ProjectGuid = ChildText(referenceElement, "prj:Project", manager);
+                        if (!writtenReferences.Remove(reference)) { referenceElement.ParentNode.RemoveChild(referenceElement); }
                     }
                 }
                 string currentNamespace;
@@ -312,6 +326,15 @@ namespace Telerik.OpenAccess.Tools.Utilities
                     projectNode.AppendChild(importElem);
                 }
             }
+        }
+
+        /// <summary>
+        /// The text of the child element, or null when there is none, as the Read methods leave it.
+        /// </summary>
+        private static string ChildText(XmlElement element, string xpath, XmlNamespaceManager manager)
+        {
+            XmlNode node = element.SelectSingleNode(xpath, manager);
+            return node != null ? node.InnerText : null;
         }
 
         // Action<T1, T2> shortcut
