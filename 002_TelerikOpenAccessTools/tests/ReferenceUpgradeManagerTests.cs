@@ -131,6 +131,15 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
+        public void PageRegisterDirectiveLeftAsItWasKeepsItsText()
+        {
+            const string control = "<%@ Register TagPrefix=\"uc\" TagName=\"Header\" Src=\"Header.ascx\" %>";
+            string text = UpgradeProjectFile("Default.aspx", control + "\r\n<%@ Assembly Name=\"" + Name("Telerik.OpenAccess", Old) + "\" %>\r\n<html />");
+
+            StringAssert.StartsWith(text, control + "\r\n");
+        }
+
+        [TestMethod]
         public void PageEndingAtItsLastDirectiveIsUpgraded()
         {
             string text = UpgradeProjectFile("Grid.ascx", "<%@ Assembly Name=\"" + Name("Telerik.OpenAccess", Old) + "\" %>");

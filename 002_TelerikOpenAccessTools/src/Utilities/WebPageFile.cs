@@ -203,8 +203,8 @@ namespace Telerik.OpenAccess.Tools.Utilities
                     string firstCaptureValue = firstCapture.Value.ToLower();
                     if (firstCaptureValue == "register")
                     {
-                        // Only Assembly and Src are read here, so a page directive is matched
-                        // against the collection on these two attributes alone.
+                        // The probe reads the attributes as on load, so a page directive is
+                        // matched against the collection on all five.
                         RegisterDirective registerDirective = new RegisterDirective();
                         for (int i = 1; i < attributeNamesGroup.Captures.Count; i++)
                         {
@@ -214,7 +214,10 @@ namespace Telerik.OpenAccess.Tools.Utilities
                             switch (attributeName)
                             {
                                 case "assembly": registerDirective.Assembly = attributeValueCapture.Value; break;
+                                case "namespace": registerDirective.Namespace = attributeValueCapture.Value; break;
                                 case "src": registerDirective.Source = attributeValueCapture.Value; break;
+                                case "tagname": registerDirective.TagName = attributeValueCapture.Value; break;
+                                case "tagprefix": registerDirective.TagPrefix = attributeValueCapture.Value; break;
                             }
                         }
 
