@@ -441,7 +441,10 @@ namespace Telerik.OpenAccess.Tools
 					}
 					// Also consumes a result recorded by OnAfterOpenProject during the load.
 					if (autoStartPending)
+					{
+						autoStartPending = false;
 						AutoStartUpgradeWizard();
+					}
 				}
 				catch (Exception exception)
 				{
