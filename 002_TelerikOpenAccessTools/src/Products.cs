@@ -97,6 +97,7 @@ namespace Telerik.OpenAccess.Tools
             if (registry != null)
             {
                 string installDirectory = registry.GetValue(registryValue, string.Empty) as string;
+                registry.Close();
                 return installDirectory;
             }
 
@@ -258,7 +259,7 @@ namespace Telerik.OpenAccess.Tools
             if (stream != null)
             {
                 XmlDocument doc = new XmlDocument();
-                doc.Load(stream);
+                using (stream) { doc.Load(stream); }
                 XmlElement rootElement = doc.DocumentElement;
 
                 if (rootElement != null)

@@ -419,6 +419,7 @@ namespace Telerik.OpenAccess.Tools
                 // Both views are checked and combined with OR, so major version 5 in either view
                 // is enough.
                 result |= IsVersion(key, 5);
+                key.Close();
             }
 
             //x86
@@ -426,6 +427,7 @@ namespace Telerik.OpenAccess.Tools
             if (key != null)
             {
                 result |= IsVersion(key, 5);
+                key.Close();
             }
 
             return result;

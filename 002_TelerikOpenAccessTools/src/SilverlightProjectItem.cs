@@ -41,11 +41,16 @@ namespace Telerik.OpenAccess.Tools
 
             Products previousProducts = this.Context.Products;
             this.Context.Products = silverlightProducts;
-            bool result = action();
             // Context.Products is shared state, so the previous set is put back after the action
-            // returns.
-            this.Context.Products = previousProducts;
-            return result;
+            // returns or throws.
+            try
+            {
+                return action();
+            }
+            finally
+            {
+                this.Context.Products = previousProducts;
+            }
         }
     }    
 }

@@ -123,6 +123,12 @@ namespace Telerik.OpenAccess.Tools.Services
 
             // Copy all files from the backup directory back to the source directory
             string backupPath = this.GetBackupPath(sourcePath);
+            // No backup folder was made for a tree that held no files.
+            if (!Directory.Exists(backupPath))
+            {
+                return;
+            }
+
             var backupFiles = Directory.GetFiles(backupPath);
             if (backupFiles != null && backupFiles.Length > 0)
             {

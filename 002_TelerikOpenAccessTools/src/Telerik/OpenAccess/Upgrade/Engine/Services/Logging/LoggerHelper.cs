@@ -76,7 +76,7 @@ namespace Telerik.OpenAccess.Upgrade.Engine.Services.Logging
 			if (s != null)
 			{
 				byte[] byteData = new byte[s.Length];
-				s.Read(byteData, 0, byteData.Length);
+				using (s) { s.Read(byteData, 0, byteData.Length); }
 
 				string filePath = Path.Combine(path, resourceName);
 
