@@ -63,6 +63,31 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
+        public void NativeLibraryInTheProductFolderIsPassedOver()
+        {
+            File.WriteAllText(Path.Combine(product, "bin", "native.dll"), "no version resources");
+            string project = Project(@"App\App.csproj", Reference("Telerik.OpenAccess", Old));
+
+            Upgrade(Manager(Solution(CSharp, @"App\App.csproj")));
+
+            StringAssert.Contains(File.ReadAllText(project), "Include=\"" + Name("Telerik.OpenAccess", New) + "\"");
+        }
+
+        [TestMethod]
+        public void UnchangedReferencesKeepTheirElementsInEachItemGroup()
+        {
+            const string grid = "<Reference Include=\"Vendor.Grid\"><HintPath>lib\\Vendor.Grid.dll</HintPath><EmbedInteropTypes>False</EmbedInteropTypes></Reference>";
+            string project = Project(@"App\App.csproj", "<Reference Include=\"System.Xml\" />",
+                "<ItemGroup>" + grid + Reference("Telerik.OpenAccess", Old) + "</ItemGroup>");
+
+            Upgrade(Manager(Solution(CSharp, @"App\App.csproj")));
+
+            string text = File.ReadAllText(project);
+            StringAssert.Contains(text, "<EmbedInteropTypes>False</EmbedInteropTypes>");
+            Assert.AreEqual(1, Regex.Matches(text, "System.Xml").Count);
+        }
+
+        [TestMethod]
         public void ConfigFileAssembliesHandlersAndSectionsAreUpgraded()
         {
             string text = UpgradeProjectFile("Web.config", "<configuration><configSections>" +
@@ -79,6 +104,19 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
+        public void ConfigFileEntriesLeftAsTheyWereKeepTheirOtherAttributes()
+        {
+            const string section = "<section name=\"other\" type=\"Other.Section, Other\" requirePermission=\"false\" />";
+            const string handler = "<add name=\"other\" verb=\"*\" path=\"other.axd\" type=\"Other.Handler, Other\" preCondition=\"integratedMode\" />";
+            string text = UpgradeProjectFile("Web.config", "<configuration><configSections>" + section + "</configSections>" +
+                "<system.web><compilation><assemblies><add assembly=\"" + Name("Telerik.OpenAccess", Old) + "\" /></assemblies></compilation></system.web>" +
+                "<system.webServer><handlers>" + handler + "</handlers></system.webServer></configuration>");
+
+            StringAssert.Contains(text, section);
+            StringAssert.Contains(text, handler);
+        }
+
+        [TestMethod]
         public void PageRegisterAndAssemblyDirectivesAreUpgraded()
         {
             string text = UpgradeProjectFile("Default.aspx", "<%@ Page Language=\"C#\" %>\r\n" +
@@ -90,6 +128,15 @@ namespace Telerik.OpenAccess.Tools.Tests
             StringAssert.Contains(text, "Name=\"" + Name("Telerik.OpenAccess", New) + "\"");
             StringAssert.EndsWith(text, "<html><body /></html>");
             Assert.IsFalse(text.Contains(Old));
+        }
+
+        [TestMethod]
+        public void PageRegisterDirectiveLeftAsItWasKeepsItsText()
+        {
+            const string control = "<%@ Register TagPrefix=\"uc\" TagName=\"Header\" Src=\"Header.ascx\" %>";
+            string text = UpgradeProjectFile("Default.aspx", control + "\r\n<%@ Assembly Name=\"" + Name("Telerik.OpenAccess", Old) + "\" %>\r\n<html />");
+
+            StringAssert.StartsWith(text, control + "\r\n");
         }
 
         [TestMethod]
@@ -202,6 +249,34 @@ namespace Telerik.OpenAccess.Tools.Tests
 
             StringAssert.Contains(File.ReadAllText(solution), "\"Lib\\Lib.csproj\"");
             StringAssert.Contains(File.ReadAllText(app), "<ProjectReference Include=\"..\\Lib\\Lib.csproj\" />");
+        }
+
+        [TestMethod]
+        public void ProjectReferenceLeftAsItWasKeepsItsElement()
+        {
+            const string kept = "<ProjectReference Include=\"..\\Lib\\Lib.csproj\"><Project>{00000000-0000-0000-0000-00000000000B}</Project><Name>Lib</Name><Private>False</Private></ProjectReference>";
+            string app = Project(@"App\App.csproj", kept + "<ProjectReference Include=\"..\\Old\\Old.csproj\" />");
+            ReferenceUpgradeManager manager = Manager(Solution(CSharp, @"App\App.csproj"));
+            manager.Context.UpgradeProjectReferences = true;
+
+            manager.SetProjectReferencesToUpdate(new Dictionary<string, string> { { @"..\Old\Old.csproj", @"..\New\New.csproj" } });
+            Assert.IsTrue(manager.UpgradeProject());
+
+            StringAssert.Contains(File.ReadAllText(app), "<Private>False</Private>");
+        }
+
+        [TestMethod]
+        [DataRow("AssemblyReference")]
+        [DataRow("ConfigReference")]
+        [DataRow("ConfigSection")]
+        [DataRow("ImportDirective")]
+        [DataRow("ProjectReference")]
+        [DataRow("RegisterDirective")]
+        public void EntriesWithTheSameFieldsAreEqualAsObjects(string entry)
+        {
+            Type type = typeof(ReferenceUpgradeManager).Assembly.GetType("Telerik.OpenAccess.Tools.Utilities." + entry, true);
+
+            Assert.IsTrue(Activator.CreateInstance(type).Equals(Activator.CreateInstance(type)));
         }
 
         [TestMethod]
