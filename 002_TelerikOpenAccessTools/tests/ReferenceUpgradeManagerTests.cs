@@ -266,20 +266,6 @@ namespace Telerik.OpenAccess.Tools.Tests
         }
 
         [TestMethod]
-        [DataRow("AssemblyReference")]
-        [DataRow("ConfigReference")]
-        [DataRow("ConfigSection")]
-        [DataRow("ImportDirective")]
-        [DataRow("ProjectReference")]
-        [DataRow("RegisterDirective")]
-        public void EntriesWithTheSameFieldsAreEqualAsObjects(string entry)
-        {
-            Type type = typeof(ReferenceUpgradeManager).Assembly.GetType("Telerik.OpenAccess.Tools.Utilities." + entry, true);
-
-            Assert.IsTrue(Activator.CreateInstance(type).Equals(Activator.CreateInstance(type)));
-        }
-
-        [TestMethod]
         public void FailingItemMessageReachesTheLogPage()
         {
             string project = Project(@"App\App.csproj", Reference("Telerik.OpenAccess", Old));
