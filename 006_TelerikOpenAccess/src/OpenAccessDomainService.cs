@@ -247,8 +247,7 @@ namespace Telerik.OpenAccess
 			out IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> validationErrors,
 			out int totalCount )
 		{
-			IEnumerable ret = base.Query( queryDescription, out validationErrors, out totalCount );
-			return ret;
+			return base.Query( queryDescription, out validationErrors, out totalCount );
 		}
 
 		/// <summary>
@@ -259,8 +258,7 @@ namespace Telerik.OpenAccess
 		/// <returns></returns>
 		protected override int Count<T>( IQueryable<T> query )
 		{
-			int cnt = query.Count();
-			return cnt;
+			return query.Count();
 		}
 
 
@@ -274,8 +272,7 @@ namespace Telerik.OpenAccess
 			System.ServiceModel.DomainServices.Server.InvokeDescription invokeDescription,
 			out IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> validationErrors )
 		{
-			object ret = base.Invoke( invokeDescription, out validationErrors );
-			return ret;
+			return base.Invoke( invokeDescription, out validationErrors );
 		}
 
 		#region Change processing
@@ -286,8 +283,7 @@ namespace Telerik.OpenAccess
 		/// <returns></returns>
 		protected override bool AuthorizeChangeSet()
 		{
-			bool ret = base.AuthorizeChangeSet();
-			return ret;
+			return base.AuthorizeChangeSet();
 		}
 
 		/// <summary>
@@ -324,8 +320,7 @@ namespace Telerik.OpenAccess
 		protected override bool PersistChangeSet()
 		{
 			// Always ends in CommitChanges, which returns true or throws, never false.
-			bool ret = CommitChanges();
-			return ret;
+			return CommitChanges();
 		}
 
 		/// <summary>
@@ -370,8 +365,7 @@ namespace Telerik.OpenAccess
 		/// <returns></returns>
 		protected bool ValidateChangeSetRules()
 		{
-			bool ret = base.ValidateChangeSet();
-			return ret;
+			return base.ValidateChangeSet();
 		}
 
 		#endregion
