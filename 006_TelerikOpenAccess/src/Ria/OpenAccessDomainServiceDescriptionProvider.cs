@@ -233,13 +233,13 @@ namespace Telerik.OpenAccess.Ria
 		protected static string FormatMemberList( IEnumerable<string> members )
 		{
 			string s = string.Empty;
-			foreach( string s2 in members )
+			foreach( string member in members )
 			{
 				if( s.Length > 0 )
 				{
 					s = s + ",";
 				}
-				s = s + s2;
+				s = s + member;
 			}
 			return s;
 		}
