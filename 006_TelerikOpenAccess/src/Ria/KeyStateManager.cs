@@ -25,7 +25,7 @@ namespace Telerik.OpenAccess.Ria
 		private sealed class KV
 		{
 			internal int slot;
-			internal object obj;
+			internal object value;
 			internal KV next;
 		};
 
@@ -208,13 +208,13 @@ namespace Telerik.OpenAccess.Ria
 			Check( pc );
 			// Throws ArgumentOutOfRangeException for a slot never stored. A slot stored as null
 			// cannot be unboxed to a non-nullable value type T.
-			return (T)FindValue( field ).obj;
+			return (T)FindValue( field ).value;
 		}
 
 		T? StateManager.ReplacingNullableField<T>( PersistenceCapable pc, int field )
 		{
 			Check( pc );
-			return (T?)FindValue( field ).obj;
+			return (T?)FindValue( field ).value;
 		}
 
 		#region Methods for read-only access through 4.4 API. Generic methods above are preferable.
@@ -310,13 +310,13 @@ namespace Telerik.OpenAccess.Ria
 		object StateManager.ReplacingObjectField( PersistenceCapable pc, int field )
 		{
 			Check( pc );
-			return FindValue( field ).obj;
+			return FindValue( field ).value;
 		}
 
 		string StateManager.ReplacingStringField( PersistenceCapable pc, int field )
 		{
 			Check( pc );
-			return (string)FindValue( field ).obj;
+			return (string)FindValue( field ).value;
 		}
 
 		void StateManager.SetObjectField( PersistenceCapable pc, int field, object currentValue, object newValue )
@@ -380,7 +380,7 @@ namespace Telerik.OpenAccess.Ria
 		{
 			// Adds the slot if absent, otherwise overwrites its value, including with null.
 			KV kv = this.SetValue( key );
-			kv.obj = v;
+			kv.value = v;
 		}
 		#endregion
 
