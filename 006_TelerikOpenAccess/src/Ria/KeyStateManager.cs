@@ -362,8 +362,8 @@ namespace Telerik.OpenAccess.Ria
 			throw new ArgumentOutOfRangeException( "key", key, "Unknown field value accessed." );
 		}
 
-		// Sets the value or adds a new value if none exists
-		private KV SetValue( int key )
+		// Gets the node of the slot, or adds a new one if none exists
+		private KV GetOrAddValue( int key )
 		{
 			KV kv = GetValue( key );
 			if( kv != null )
@@ -379,7 +379,7 @@ namespace Telerik.OpenAccess.Ria
 		private void StoreValue( int key, object v )
 		{
 			// Adds the slot if absent, otherwise overwrites its value, including with null.
-			KV kv = this.SetValue( key );
+			KV kv = this.GetOrAddValue( key );
 			kv.value = v;
 		}
 		#endregion
