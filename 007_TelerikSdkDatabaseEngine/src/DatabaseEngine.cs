@@ -41,8 +41,7 @@ namespace Telerik.Sdk.DatabaseEngine
                     }
                     catch (DbException ex)
                     {
-                        var message = new DatabaseToolException(ex.Message);
-                        throw message;
+                        throw new DatabaseToolException(ex.Message);
                     }
                     catch (ConnectionException ex)
                     {
@@ -266,8 +265,7 @@ namespace Telerik.Sdk.DatabaseEngine
             }
             catch (FileNotFoundException ex)
             {
-                var message = new DatabaseToolException(ex.Message);
-                throw message;
+                throw new DatabaseToolException(ex.Message);
             }
             catch (FailedOperationException ex)
             {
@@ -277,9 +275,7 @@ namespace Telerik.Sdk.DatabaseEngine
                     databaseException = databaseException.InnerException;
                 }
 
-                var message = new DatabaseToolException(databaseException.Message);
-
-                throw message;
+                throw new DatabaseToolException(databaseException.Message);
             }
             catch (ExecutionFailureException ex)
             {
@@ -289,8 +285,7 @@ namespace Telerik.Sdk.DatabaseEngine
                     databaseException = databaseException.InnerException;
                 }
 
-                var message = new DatabaseToolException(databaseException.Message);
-                throw message;
+                throw new DatabaseToolException(databaseException.Message);
             }
         }
 
