@@ -195,8 +195,8 @@ namespace Telerik.Sdk.DatabaseEngine
             catch (UnauthorizedAccessException)
             {
                 string message = @"The {0} file and {1} already exists in the {2} directory, please move/rename these filed and try again";
-                string mdfNotFound = string.Format(message, mdfInfo.Name, ldfInfo.Name, this.Server.DatabaseDirectory);
-                throw new DatabaseToolException(mdfNotFound);
+                string exceptionMessage = string.Format(message, mdfInfo.Name, ldfInfo.Name, this.Server.DatabaseDirectory);
+                throw new DatabaseToolException(exceptionMessage);
             }
 
             mdfFiles.Add(mdfFileName);

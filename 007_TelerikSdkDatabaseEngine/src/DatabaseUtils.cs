@@ -273,7 +273,7 @@ namespace Telerik.Sdk.DatabaseEngine
             }
             catch (InvalidOperationException ioe)
             {
-                exceptionMessage = string.Format("Connection failed!\n{0}", ioe.Message); ;
+                exceptionMessage = string.Format("Connection failed!\n{0}", ioe.Message);
                 return false;
             }
 

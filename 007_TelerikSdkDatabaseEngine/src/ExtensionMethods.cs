@@ -24,9 +24,9 @@ namespace Telerik.Sdk.DatabaseEngine
                 throw new ArgumentException("ColumnName should not be null or Empty String", "columnName");
             }
 
-            object obj = row[columnName];
+            object value = row[columnName];
 
-            if (obj == null || obj == DBNull.Value)
+            if (value == null || value == DBNull.Value)
             {
                 return true;
             }
