@@ -84,7 +84,7 @@ namespace Telerik.Sdk.Browser.Utils
             // Always asks for the "90" utility, so with VS 2008 installed the companion "80.sln"
             // solution is also handled; otherwise both paths are the same and the work is done
             // twice on one file.
-            IVSUtility vsUtility = VsUtilityFactory.GetVsUtility("90");
+            IVSUtility vsUtility = VsUtilityFactory.GetVsUtility(VsVersionConsts.Vs2008Key1);
             string solutionBasedOnVersion = vsUtility.GetRealSolutionPath(solutionPath);
             AddSharedProjects(solutionPath, sampleCache);
             AddSharedProjects(solutionBasedOnVersion, sampleCache);

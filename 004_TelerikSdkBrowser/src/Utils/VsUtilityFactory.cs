@@ -22,8 +22,8 @@ namespace Telerik.Sdk.Browser.Utils
 
             switch (vsUtilityKey)
             {
-                case "110":
-                case "11.0":
+                case VsVersionConsts.Vs2012Key1:
+                case VsVersionConsts.Vs2012Key2:
                 {
                     if (requirementsChecker.IsVisualStudio2012Installed)
                     {
@@ -31,8 +31,8 @@ namespace Telerik.Sdk.Browser.Utils
                     }
                     break;
                 }
-                case "100":
-                case "10.0":
+                case VsVersionConsts.Vs2010Key1:
+                case VsVersionConsts.Vs2010Key2:
                 {
                     if (requirementsChecker.IsVisualStudio2010Installed)
                     {
@@ -40,8 +40,8 @@ namespace Telerik.Sdk.Browser.Utils
                     }
                     break;
                 }
-                case "90":
-                case "9.0":
+                case VsVersionConsts.Vs2008Key1:
+                case VsVersionConsts.Vs2008Key2:
                 {
                     if (requirementsChecker.IsVisualStudio2008Installed)
                     {
