@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Telerik.Sdk.Browser.Models;
 using Telerik.Sdk.DatabaseToolUi.Utils;
 
 namespace Telerik.Sdk.Browser.Utils
@@ -14,9 +15,9 @@ namespace Telerik.Sdk.Browser.Utils
         static RequirementToDbVersionMapper()
         {
             serverNameVersionMap = new Dictionary<string, Version>();
-            serverNameVersionMap.Add("MSSQL", SqlServerVersions.MsSql2005);
-            serverNameVersionMap.Add("MSSQL2008", SqlServerVersions.MsSql2008);
-            serverNameVersionMap.Add("MSSQL2012", SqlServerVersions.MsSql2012);
+            serverNameVersionMap.Add(Requirement.RequirementCheckMSSQL, SqlServerVersions.MsSql2005);
+            serverNameVersionMap.Add(Requirement.RequirementCheckMSSQL2008, SqlServerVersions.MsSql2008);
+            serverNameVersionMap.Add(Requirement.RequirementCheckMSSQL2012, SqlServerVersions.MsSql2012);
         }
 
         public static Version GetVersionByDatabaseName(string databaseName)

@@ -91,43 +91,43 @@ namespace Telerik.Sdk.Browser.Utils
         {
             switch (requirement.Code)
             {
-                case "Silverlight40":
+                case Requirement.RequirementCheckSilverlight40:
                     return Checker.AreSilverligth4ToolsInstalled;
-                case "Silverlight50":
+                case Requirement.RequirementCheckSilverlight50:
                     return Checker.AreSilverlight5ToolsInstalled;
-                case "VS2012":
+                case Requirement.RequirementCheckVS2012:
                     return Checker.IsVisualStudio2012Installed;
-                case "VS2010":
+                case Requirement.RequirementCheckVS2010:
                     // A newer Visual Studio satisfies an older requirement. The same holds for the
                     // VS2008 and SQL Server chains below.
                     return Checker.IsVisualStudio2010Installed || Checker.IsVisualStudio2012Installed;
-                case "VS2008":
+                case Requirement.RequirementCheckVS2008:
                     return Checker.IsVisualStudio2008Installed || Checker.IsVisualStudio2010Installed || Checker.IsVisualStudio2012Installed;
-                case "DataServices2":
+                case Requirement.RequirementCheckDataServices2:
                     return Checker.AreDataServices2Installed;
-                case "NET45":
+                case Requirement.RequirementCheckNET45:
                     return Checker.IsDotNet45Installed;
-                case "NET40":
+                case Requirement.RequirementCheckNET40:
                     return Checker.IsDotNet40Installed;
-                case "MSSQL":
+                case Requirement.RequirementCheckMSSQL:
                     return Checker.IsSqlServer2005Installed || Checker.IsSqlServer2008Installed || Checker.IsSqlServer2012Installed;
-                case "MSSQL2008":
+                case Requirement.RequirementCheckMSSQL2008:
                     return Checker.IsSqlServer2008Installed || Checker.IsSqlServer2012Installed;
-                case "MSSQL2012":
+                case Requirement.RequirementCheckMSSQL2012:
                     return Checker.IsSqlServer2012Installed;
-                case "Silverlight4Toolkit":
+                case Requirement.RequirementCheckSilverlightTookit4:
                     return Checker.IsSilverLightToolkit4Installed;
-                case "Silverlight5Toolkit":
+                case Requirement.RequirementCheckSilverlightTookit5:
                     return Checker.IsSilverLightToolkit5Installed;
-                case "MVC3":
+                case Requirement.RequirementCheckMVC3:
                     // With VS2012 installed, both MVC requirements are treated as met without
                     // checking MVC itself.
                     return Checker.IsVisualStudio2012Installed || Checker.IsMVC3Installed;
-                case "MVC4":
+                case Requirement.RequirementCheckMVC4:
                     return Checker.IsVisualStudio2012Installed || Checker.IsMVC4Installed;
-                case "DataServices5":
+                case Requirement.RequirementCheckDataService5:
                     return Checker.AreDataServices5Installed;
-                case "NugetPackagesRestore":
+                case Requirement.RequirementCheckNuGetPackagesRestoreAllowed:
                     return Checker.IsNuGetPackagesRestoreAllowed;
             }
 
@@ -147,7 +147,7 @@ namespace Telerik.Sdk.Browser.Utils
         {
             // Only the direct requirements are checked, not TestRequirements. The comparison is
             // ordinal and case-sensitive.
-            return sample.Requirements.Any(x => x.Code.Equals("VS2010"));
+            return sample.Requirements.Any(x => x.Code.Equals(Requirement.RequirementCheckVS2010));
         }
 
         #endregion
