@@ -115,16 +115,16 @@ namespace Telerik.Sdk.Browser.ViewModels
                 Run assemblyText = new Run();
                 assemblyText.Text = assemblyName.Key;
 
-                Run tripleDot = new Run();
+                Run separator = new Run();
                 // Separator between name and version, e.g. "Telerik OpenAccess ORM: 2013.1.219".
-                tripleDot.Text = ": ";
+                separator.Text = ": ";
 
                 Run version = new Run();
                 version.FontWeight = FontWeights.Bold;
                 version.Text = assemblyName.Value;
 
                 controlVersion.Inlines.Add(assemblyText);
-                controlVersion.Inlines.Add(tripleDot);
+                controlVersion.Inlines.Add(separator);
                 controlVersion.Inlines.Add(version);
 
                 // Rows are added to the existing list without raising ControlsVersions, so they
@@ -176,8 +176,7 @@ namespace Telerik.Sdk.Browser.ViewModels
 
             // Reads the assembly name from the file without loading it.
             Version assemblyVersion = FileSystem.Instance.GetAssemblyName(exactAssemblyPath).Version;
-            string version = this.GetFormattedVersion(assemblyVersion);
-            return version;
+            return this.GetFormattedVersion(assemblyVersion);
         }
 
         private KeyValuePair<string, string> GetBrowserVersion()
@@ -185,7 +184,7 @@ namespace Telerik.Sdk.Browser.ViewModels
             Version assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version;
             string version = GetFormattedVersion(assemblyVersion);
 
-            return new KeyValuePair<string, string>("Telerik OpenAccess Samples Kit", version);
+            return new KeyValuePair<string, string>(Constants.TelerikOpenAccessSDK, version);
         }
 
         public ICommand CloseCommand
@@ -221,13 +220,11 @@ namespace Telerik.Sdk.Browser.ViewModels
         /// </summary>
         private string GetFormattedVersion(Version assemblyVersion)
         {
-            var version = string.Format(
+            return string.Format(
                 "{0}.{1}.{2}", 
                 assemblyVersion.Major, 
                 assemblyVersion.Minor,
                 assemblyVersion.Build);
-
-            return version;
         }
     }
 }
