@@ -169,25 +169,25 @@ namespace Telerik.Sdk.Browser.ViewModels
         {
             get
             {
-                string model = string.Empty;
+                string version = string.Empty;
                 if (IsInDebugMode)
                 {
-                    model = GetBrowserVersion();
+                    version = GetBrowserVersion();
                 }
                 else
                 {
                     if (string.IsNullOrEmpty(Settings.TelerikOpenAccessORMVersion))
                     {
-                        model = GetBrowserVersion();
+                        version = GetBrowserVersion();
                     }
                     else
                     {
-                        model = Settings.TelerikOpenAccessORMVersion;
+                        version = Settings.TelerikOpenAccessORMVersion;
                     }
                 }
 
                 // The product name is fixed; only the version part changes.
-                return string.Format("{0} {1}", "Contoso OpenAccess Samples Kit", model);
+                return string.Format("{0} {1}", "Contoso OpenAccess Samples Kit", version);
             }
         }
 
@@ -206,8 +206,7 @@ namespace Telerik.Sdk.Browser.ViewModels
         public virtual string GetBrowserVersion()
         {
             string productVer = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            var versionString = string.Format("- version {0}", productVer);
-            return versionString;
+            return string.Format("- version {0}", productVer);
         }
 
         public void Run()
