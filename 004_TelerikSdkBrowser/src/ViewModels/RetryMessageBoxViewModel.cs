@@ -11,7 +11,7 @@ namespace Telerik.Sdk.Browser.ViewModels
     using Telerik.Sdk.DatabaseToolUi.Utils;
     using Telerik.Sdk.Browser.Views;
 
-    using CommandSystemDrawing = System.Drawing;
+    using SystemDrawing = System.Drawing;
 
     /// <summary>
     /// Error dialog offering Try Again or Cancel; the caller reads Result after ShowDialog returns.
@@ -110,18 +110,15 @@ namespace Telerik.Sdk.Browser.ViewModels
             {
                 // Builds a WPF image from the system error icon handle on every read, so bindings
                 // get a fresh source each time.
-                CommandSystemDrawing.Icon icon = CommandSystemDrawing.SystemIcons.Error;
-                var imageSource = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-            
-                return imageSource;
+                SystemDrawing.Icon icon = SystemDrawing.SystemIcons.Error;
+                return Imaging.CreateBitmapSourceFromHIcon(icon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             }
         }
 
         /// <summary>
-        /// Hides the base ShowDialog so the owner is set to the main window right before showing;
-        /// calls through a base reference skip this.
+        /// Sets the owner to the main window right before showing.
         /// </summary>
-        public new void ShowDialog()
+        public void ShowDialog()
         {
             this.View.Owner = Application.Current.MainWindow;
             this.View.ShowDialog();
