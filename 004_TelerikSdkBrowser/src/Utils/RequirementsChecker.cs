@@ -112,7 +112,7 @@ namespace Telerik.Sdk.Browser.Utils
 
                 // True only when the shared checker reports the tools and an install path is also
                 // found in the registry.
-                return areSLToolsInstalled ? pathExists : false;
+                return areSLToolsInstalled && pathExists;
             }
         }
 
@@ -421,8 +421,7 @@ namespace Telerik.Sdk.Browser.Utils
         /// </summary>
         private string GetRegistryInstalPathByKeys(string keyX86, string keyX64)
         {
-            string path = string.Empty;
-            path = this.GetPathByKey(keyX86);
+            string path = this.GetPathByKey(keyX86);
 
             if (!string.IsNullOrEmpty(path))
             {
@@ -522,9 +521,7 @@ namespace Telerik.Sdk.Browser.Utils
                 mvcPath2010 = this.GetRegistryInstalPathByKeys(correctKey, wrongKey);
             }
 
-            bool dataServicesInstalled = !string.IsNullOrEmpty(mvcPath2012) || !string.IsNullOrEmpty(mvcPath2010);
-
-            return dataServicesInstalled;
+            return !string.IsNullOrEmpty(mvcPath2012) || !string.IsNullOrEmpty(mvcPath2010);
         }
 
         /// <summary>
@@ -538,7 +535,7 @@ namespace Telerik.Sdk.Browser.Utils
 
                 // True only when both the shared checker and the per-Visual Studio registry path
                 // agree.
-                return Telerik.OpenAccess.Tools.RequirementsChecker.IsMVC3Installed ? tools : false;
+                return Telerik.OpenAccess.Tools.RequirementsChecker.IsMVC3Installed && tools;
             }
         }
 
@@ -551,7 +548,7 @@ namespace Telerik.Sdk.Browser.Utils
             {
                 bool tools = this.IsMVCInstallationFolderExist(MVC4Keyx86, MVC4Keyx64);
                 bool isInstalled = this.CheckKeysExist(MVC4Keyx86, MVC4Keyx64);
-                return isInstalled ? tools : false;
+                return isInstalled && tools;
             }
         }
 
