@@ -65,8 +65,7 @@ namespace Telerik.Sdk.Browser.Utils
 
                 if (fileExists) 
                 {
-                    bool res = this.CompareXMLFilesWithVersion();
-                    if (!res) 
+                    if (!this.CompareXMLFilesWithVersion()) 
                     {
                         this.ResetDependencies();
                     }
@@ -103,7 +102,7 @@ namespace Telerik.Sdk.Browser.Utils
 
         public virtual void CreateFileWithVersion()
         {
-            XElement elem = new XElement(("SDKVersion"));
+            XElement elem = new XElement("SDKVersion");
             elem.Value = this.AssemblySDKVersion;
             elem.Save(this.AssemblySDKVersionFileName);
         }
@@ -114,8 +113,7 @@ namespace Telerik.Sdk.Browser.Utils
             String savedVersion = elem.Value;
             // Ordinal-style exact match, so any difference, including whitespace in the saved
             // file, forces a reset.
-            bool isEquals = String.Compare(this.AssemblySDKVersion, savedVersion) == 0;
-            return isEquals; 
+            return String.Compare(this.AssemblySDKVersion, savedVersion) == 0;
         }
     }
 }
