@@ -109,7 +109,7 @@ namespace Telerik.Sdk.Browser.Utils
             Icon icon = isFolder ? GuiUtil.GetSystemFolderIcon(path) : GuiUtil.GetSystemFileIcon(path);
             ImageSource imageSource = UIHelper.GetImageSourceFromIcon(icon);
             // Only non-null results are cached, so a failed lookup is tried again next time.
-            if (imageSource is ImageSource)
+            if (imageSource != null)
             {
                 this.imageSources[extension] = imageSource;
                 return imageSource;
