@@ -48,11 +48,9 @@ namespace Telerik.Sdk.Browser.Utils
                 return null;
             }
 
-            string processedName = null;
-
             // Shell lookups use a "*.ext" pattern together with UseFileAttributes, so the file
             // does not have to exist on disk; for example "C:\x\Doc.PDF" becomes "*.pdf".
-            processedName = Path.GetExtension(fileOrFolderName);
+            string processedName = Path.GetExtension(fileOrFolderName);
 
             if (!String.IsNullOrEmpty(processedName))
             {
