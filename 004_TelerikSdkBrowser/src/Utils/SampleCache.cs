@@ -185,8 +185,8 @@ namespace Telerik.Sdk.Browser.Utils
                 return;
             }
 
-            DirectoryUtils methodHelper = new DirectoryUtils();
-            bool directoryDeleted = methodHelper.DeleteDirectory(cacheLocation);
+            DirectoryUtils directoryUtils = new DirectoryUtils();
+            bool directoryDeleted = directoryUtils.DeleteDirectory(cacheLocation);
                  
             // When the delete fails, nothing is copied, so an existing cache stays as it was.
             if (directoryDeleted)
@@ -198,23 +198,23 @@ namespace Telerik.Sdk.Browser.Utils
 
                 this.dependenciesManager.EnsureDependencies();
 
-                List<string> outputPaths = new List<string>();
+                List<string> projectPaths = new List<string>();
 
                 if (this.Sample.WebProjectsToRun != null)
                 {
-                    outputPaths.AddRange(Sample.WebProjectsToRun);
+                    projectPaths.AddRange(Sample.WebProjectsToRun);
                 }
 
                 if (this.Sample.ProjectsToRun != null)
                 {
-                    outputPaths.AddRange(Sample.ProjectsToRun);
+                    projectPaths.AddRange(Sample.ProjectsToRun);
                 }
 
                 // Each web project and each project to run gets the dependency assemblies in every
                 // output path its project file declares.
-                foreach (string outputPath in outputPaths)
+                foreach (string projectPath in projectPaths)
                 {
-                    string webProjectPath = System.IO.Path.Combine(cacheLocation, outputPath);
+                    string webProjectPath = System.IO.Path.Combine(cacheLocation, projectPath);
                     this.CopyNeededAssemblies(webProjectPath);
                 }
             }
@@ -377,9 +377,7 @@ namespace Telerik.Sdk.Browser.Utils
 
             // The marker is a file beside the solution in the cache root, so resetting the sample
             // deletes it and the sample reads as not updated.
-            string markerFolder = Path.Combine(cacheFolder, markerFileName);
-
-            return markerFolder;
+            return Path.Combine(cacheFolder, markerFileName);
         }
 
         #endregion
