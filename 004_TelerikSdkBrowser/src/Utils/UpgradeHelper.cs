@@ -171,8 +171,8 @@ namespace Telerik.Sdk.Browser.Utils
 
         private void UpgradeRefreshFiles(string solutionPath, string dependenciesPath)
         {
-            FileInfo vsConfig = new FileInfo(solutionPath);
-            string solutionDir = vsConfig.DirectoryName;
+            FileInfo solutionFile = new FileInfo(solutionPath);
+            string solutionDir = solutionFile.DirectoryName;
             IEnumerable<string> refreshFiles = Directory.GetFiles(solutionDir, "*.refresh", SearchOption.AllDirectories);
             foreach (var file in refreshFiles)
             {
@@ -193,8 +193,8 @@ namespace Telerik.Sdk.Browser.Utils
 
         private void ReverseDefaultAspxPatching(string solutionPath, string dependenciesPath)
         {
-            FileInfo vsConfig = new FileInfo(solutionPath);
-            string solutionDir = vsConfig.DirectoryName;
+            FileInfo solutionFile = new FileInfo(solutionPath);
+            string solutionDir = solutionFile.DirectoryName;
             IEnumerable<string> aspxFiles = Directory.GetFiles(solutionDir, "*.aspx", SearchOption.AllDirectories);
             IEnumerable<string> ascxFiles = Directory.GetFiles(solutionDir, "*.ascx", SearchOption.AllDirectories);
             IEnumerable<string> webFiles = aspxFiles.Concat(ascxFiles);
