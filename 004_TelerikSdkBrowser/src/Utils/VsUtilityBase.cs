@@ -68,13 +68,12 @@ namespace Telerik.Sdk.Browser.Utils
         public void StartWindowsExplorer(string relativePathToFolder)
         {
             string explorerPath = "Explorer";
-            string pathToFolder = relativePathToFolder;
-            if (FileSystem.Instance.DirectoryExists(pathToFolder))
+            if (FileSystem.Instance.DirectoryExists(relativePathToFolder))
             {
                 Process explorerProcess = new Process();
                 explorerProcess.StartInfo.FileName = explorerPath;
                 // Wraps the path in quotes so paths with spaces reach Explorer as one argument.
-                explorerProcess.StartInfo.Arguments = pathToFolder.Insert(0, "\"").Insert(pathToFolder.Length + 1, "\"");
+                explorerProcess.StartInfo.Arguments = relativePathToFolder.Insert(0, "\"").Insert(relativePathToFolder.Length + 1, "\"");
                 explorerProcess.StartInfo.UseShellExecute = true;
                 try
                 {
@@ -209,9 +208,9 @@ namespace Telerik.Sdk.Browser.Utils
             {
                 return false;
             }
-            XDocument p = XDocument.Load(firstProject);
+            XDocument project = XDocument.Load(firstProject);
             XNamespace msbuild = "http://schemas.microsoft.com/developer/msbuild/2003";
-            XElement useIISExpress = p.Root.Elements(msbuild + "ProjectExtensions")
+            XElement useIISExpress = project.Root.Elements(msbuild + "ProjectExtensions")
                 .Elements(msbuild + "VisualStudio")
                 .Elements(msbuild + "FlavorProperties")
                 .Elements(msbuild + "WebProjectProperties")
@@ -257,8 +256,7 @@ namespace Telerik.Sdk.Browser.Utils
             string cassiniPath = this.CassiniPath;
             if (FileSystem.Instance.FileExists(cassiniPath))
             {
-                string projectPath = projectFolderFullPath;
-                string arguments = string.Format(@" /port:{0} /path:""{1}"" /vpath:{2}", portToUse, projectPath, virtualDirectory);
+                string arguments = string.Format(@" /port:{0} /path:""{1}"" /vpath:{2}", portToUse, projectFolderFullPath, virtualDirectory);
                 Process cassiniProcess = new Process();
                 cassiniProcess.StartInfo.Arguments = arguments;
                 cassiniProcess.StartInfo.CreateNoWindow = true;
