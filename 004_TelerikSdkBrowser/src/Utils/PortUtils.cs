@@ -124,12 +124,12 @@ namespace Telerik.Sdk.Browser.Utils
                 // whole lookup.
                 if (useIIS != null && useIIS.Value != null && Convert.ToBoolean(useIIS.Value.ToLower()))
                 {
-                    XPathNavigator IISPort = webProjectPropertiesNode.SelectSingleNode("msbuild:IISUrl", manager);
-                    if (IISPort != null)
+                    XPathNavigator iisUrl = webProjectPropertiesNode.SelectSingleNode("msbuild:IISUrl", manager);
+                    if (iisUrl != null)
                     {
                         // A relative or malformed IISUrl throws here. A URL without an explicit
                         // port yields the scheme default, for example 80 for http.
-                        Uri uri = new Uri(IISPort.Value, UriKind.Absolute);
+                        Uri uri = new Uri(iisUrl.Value, UriKind.Absolute);
                         port = uri.Port;
                     }
                 }

@@ -40,15 +40,15 @@ namespace Telerik.Sdk.Browser.Utils
             }
 
             // The stylesheet is compiled again on every call; nothing is cached between calls.
-            XslCompiledTransform XSLT = new XslCompiledTransform();
+            XslCompiledTransform xslt = new XslCompiledTransform();
             using (XmlReader reader = XmlReader.Create(stream, new XmlReaderSettings { CloseInput = true }))
             {
-                XSLT.Load(reader);
+                xslt.Load(reader);
             }
         
             using (StringWriter writer = new StringWriter())
             {
-                XSLT.Transform(document, null, writer);
+                xslt.Transform(document, null, writer);
                 return writer.ToString();
             }
         }
