@@ -123,8 +123,8 @@ namespace Telerik.Sdk.Browser.Utils
                             }
                             catch (IOException exc)
                             {
-                                var firstMostInstance = exc.GetInnerMostException();
-                                MessageBox.Show(firstMostInstance.Message);
+                                var innerMostException = exc.GetInnerMostException();
+                                MessageBox.Show(innerMostException.Message);
                                 // The innermost message is shown to the user and the original
                                 // exception is still rethrown to the caller.
                                 throw;
