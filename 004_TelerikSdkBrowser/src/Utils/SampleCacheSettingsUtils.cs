@@ -32,7 +32,7 @@ namespace Telerik.Sdk.Browser.Utils
         {
             MainSettingsProvider settings = new MainSettingsProvider();
             TextPromptView view = new TextPromptView();
-            ViewModels.TextPromptViewModel vm = new ViewModels.TextPromptViewModel(view);
+            TextPromptViewModel vm = new TextPromptViewModel(view);
             vm.Prompt= "Choose where to place a samples folder";
             vm.Input = settings.SamplesCacheFolderRoot;
             // A cancelled or closed dialog yields null, which counts as not confirmed, so nothing
@@ -83,8 +83,7 @@ namespace Telerik.Sdk.Browser.Utils
         /// </summary>
         protected virtual MessageBoxResult ConfirmDeleteOldFolder(string oldCachePath)
         {
-            MessageBoxResult answerToDelete = MessageBox.Show(string.Format("Do you want to delete previous SDK Cache folder found at \r\n {0}?", oldCachePath), "Confirm Delete", MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No);
-            return answerToDelete;
+            return MessageBox.Show(string.Format("Do you want to delete previous SDK Cache folder found at \r\n {0}?", oldCachePath), "Confirm Delete", MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No);
         }
     }    
 }

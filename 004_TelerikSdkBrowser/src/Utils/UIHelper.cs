@@ -15,8 +15,7 @@ namespace Telerik.Sdk.Browser.Utils
             }
             // The full icon size is used as the source rectangle, so the bitmap is the icon's
             // native size.
-            ImageSource imgSrc = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, new System.Windows.Int32Rect(0, 0, icon.Width, icon.Height), BitmapSizeOptions.FromEmptyOptions());
-            return imgSrc;
+            return Imaging.CreateBitmapSourceFromHIcon(icon.Handle, new System.Windows.Int32Rect(0, 0, icon.Width, icon.Height), BitmapSizeOptions.FromEmptyOptions());
         }
 
         public static string GetStateImageUrl(string state)
