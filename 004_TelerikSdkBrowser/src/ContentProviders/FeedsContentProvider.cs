@@ -55,7 +55,7 @@ namespace Telerik.Sdk.Browser.ContentProviders
                         continue;
                     }
 
-                    var tempString = doc.DocumentElement.InnerXml;
+                    var unfilteredContent = doc.DocumentElement.InnerXml;
                     try
                     {
                         // The inner XML of each feed root is appended under one "content" element,
@@ -67,7 +67,7 @@ namespace Telerik.Sdk.Browser.ContentProviders
                     {
                         // If filtering throws, such as on empty content, the unfiltered XML is
                         // used instead.
-                        newRoot.InnerXml += tempString;
+                        newRoot.InnerXml += unfilteredContent;
                     }
                 }
 
