@@ -54,9 +54,9 @@ namespace Telerik.Sdk.Browser.Controls
                 folderBrowserDialog.SelectedPath = this.Text;
                 folderBrowserDialog.ShowNewFolderButton = true;
 
-                DialogResult browserPreview = folderBrowserDialog.ShowDialog();
+                DialogResult result = folderBrowserDialog.ShowDialog();
 
-                if (browserPreview == DialogResult.OK)
+                if (result == DialogResult.OK)
                 {
                     this.Text = folderBrowserDialog.SelectedPath;
                     // Pushes the value to the source right away instead of waiting for the
