@@ -295,15 +295,15 @@ namespace Telerik.Sdk.Browser.ViewModels
                     return;
                 }
 
-                string testSolutionFolder = string.Empty;
+                string solutionPath = string.Empty;
 
                 if (!openTestSolution)
                 {
-                    testSolutionFolder = this.SelectedSampleCache.GetSolutionFullPath();
+                    solutionPath = this.SelectedSampleCache.GetSolutionFullPath();
                 }
                 else
                 {
-                    testSolutionFolder = this.SelectedSampleCache.GetTestsSolutionFullPath();
+                    solutionPath = this.SelectedSampleCache.GetTestsSolutionFullPath();
                 }
 
                 try
@@ -316,7 +316,7 @@ namespace Telerik.Sdk.Browser.ViewModels
                         this.ProvideLicense();
 
                         IVSUtility utility = VsUtilityFactory.GetVsUtility();
-                        utility.StartVSAndOpenFile(testSolutionFolder);
+                        utility.StartVSAndOpenFile(solutionPath);
                     }
                 }
                 catch (FileNotFoundException ex)
