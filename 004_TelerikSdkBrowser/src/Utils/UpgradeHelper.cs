@@ -84,7 +84,7 @@ namespace Telerik.Sdk.Browser.Utils
             // Always asks for the "90" utility, so with VS 2008 installed the companion "80.sln"
             // solution is also handled; otherwise both paths are the same and the work is done
             // twice on one file.
-            IVSUtility vsUtility = VsUtilityFactory.GetVsUtility("90");
+            IVSUtility vsUtility = VsUtilityFactory.GetVsUtility(VsVersionConsts.Vs2008Key1);
             string solutionBasedOnVersion = vsUtility.GetRealSolutionPath(solutionPath);
             AddSharedProjects(solutionPath, sampleCache);
             AddSharedProjects(solutionBasedOnVersion, sampleCache);
@@ -171,8 +171,8 @@ namespace Telerik.Sdk.Browser.Utils
 
         private void UpgradeRefreshFiles(string solutionPath, string dependenciesPath)
         {
-            FileInfo vsConfig = new FileInfo(solutionPath);
-            string solutionDir = vsConfig.DirectoryName;
+            FileInfo solutionFile = new FileInfo(solutionPath);
+            string solutionDir = solutionFile.DirectoryName;
             IEnumerable<string> refreshFiles = Directory.GetFiles(solutionDir, "*.refresh", SearchOption.AllDirectories);
             foreach (var file in refreshFiles)
             {
@@ -193,8 +193,8 @@ namespace Telerik.Sdk.Browser.Utils
 
         private void ReverseDefaultAspxPatching(string solutionPath, string dependenciesPath)
         {
-            FileInfo vsConfig = new FileInfo(solutionPath);
-            string solutionDir = vsConfig.DirectoryName;
+            FileInfo solutionFile = new FileInfo(solutionPath);
+            string solutionDir = solutionFile.DirectoryName;
             IEnumerable<string> aspxFiles = Directory.GetFiles(solutionDir, "*.aspx", SearchOption.AllDirectories);
             IEnumerable<string> ascxFiles = Directory.GetFiles(solutionDir, "*.ascx", SearchOption.AllDirectories);
             IEnumerable<string> webFiles = aspxFiles.Concat(ascxFiles);
