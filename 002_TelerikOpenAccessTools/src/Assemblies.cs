@@ -28,8 +28,8 @@ namespace Telerik.OpenAccess.Tools
 		/// </summary>
 		public void Add(AssemblyName assemblyName)
 		{
-			int x = this.IndexOf(assemblyName);
-			if (x < 0)
+			int index = this.IndexOf(assemblyName);
+			if (index < 0)
 			{
 				base.Add(assemblyName);
 			}
@@ -45,21 +45,21 @@ namespace Telerik.OpenAccess.Tools
 		/// </summary>
 		public void Remove(AssemblyName assemblyName)
 		{
-			int x = this.IndexOf(assemblyName);
-			if (x > -1)
+			int index = this.IndexOf(assemblyName);
+			if (index > -1)
 			{
-				this.RemoveAt(x);
+				this.RemoveAt(index);
 			}
 		}
 
 		public override string ToString()
 		{
-			string[] x = new string[this.Count];
+			string[] names = new string[this.Count];
 			for (int i = 0; i < this.Count; i++)
 			{
-				x[i] = this[i].Name;
+				names[i] = this[i].Name;
 			}
-			return String.Join(", ", x);
+			return String.Join(", ", names);
 		}
 	}
 }
