@@ -76,12 +76,12 @@ namespace Telerik.OpenAccess.Tools
 		{
             // Enumeration order follows the dictionary and is not guaranteed to match insertion
             // order.
-            return (IEnumerator<AssemblyName>)this.assemblies.Values.GetEnumerator();
+            return this.assemblies.Values.GetEnumerator();
 		}
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			return (System.Collections.IEnumerator)this.assemblies.Values.GetEnumerator();
+			return this.assemblies.Values.GetEnumerator();
 		}
 
 		public void Clear()
