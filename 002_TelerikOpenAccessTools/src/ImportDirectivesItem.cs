@@ -55,21 +55,21 @@ namespace Telerik.OpenAccess.Tools
             {
                 // An import qualifies only when both Condition and Project mention
                 // OpenAccess.targets; either one missing clears the flag.
-                bool empty = true;
+                bool matches = true;
 
                 string condition = importDirective.Condition;
                 string projectValue = importDirective.Project;
                 if (string.IsNullOrEmpty(condition) || !condition.Contains(openAccessTargetsFile))
                 {
-                    empty = false;
+                    matches = false;
                 }
 
                 if (string.IsNullOrEmpty(projectValue) || !projectValue.Contains(openAccessTargetsFile))
                 {
-                    empty = false;
+                    matches = false;
                 }
 
-                if (empty)
+                if (matches)
                 {
                     // Any single qualifying import is enough to flag the project.
                     return true;
