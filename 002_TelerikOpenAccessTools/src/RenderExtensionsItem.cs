@@ -62,8 +62,8 @@ namespace Telerik.OpenAccess.Tools
             if (mapping != null)
             {
                 // Iterates a copy, because the loop changes the config's own list.
-                var handlers = new RenderExtensions(this.configFile.RenderExtensions);
-                foreach (var extension in handlers)
+                var extensions = new RenderExtensions(this.configFile.RenderExtensions);
+                foreach (var extension in extensions)
                 {
                     if (!string.IsNullOrEmpty(extension.Type))
                     {
