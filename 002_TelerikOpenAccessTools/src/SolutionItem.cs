@@ -107,8 +107,8 @@ namespace Telerik.OpenAccess.Tools
 			{
 				// CheckOutItems takes its item list by reference as an object array, so the
 				// ArrayList is copied into one first.
-				object[] str = files.ToArray();
-				sourceControl.CheckOutItems(ref str);
+				object[] itemsToCheckOut = files.ToArray();
+				sourceControl.CheckOutItems(ref itemsToCheckOut);
 			}
 		}
 		
