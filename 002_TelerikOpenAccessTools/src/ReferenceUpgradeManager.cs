@@ -279,12 +279,12 @@ namespace Telerik.OpenAccess.Tools
                 }
             }
 
-            string str2 = project.Kind.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
-            if (str2.Equals(ProjectTypeWebsite))
+            string kind = project.Kind.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
+            if (kind.Equals(ProjectTypeWebsite))
             {
                 return VisualStudioProjectSystem.Website;
             }
-            if (str2.Equals(ProjectTypeWebApplication))
+            if (kind.Equals(ProjectTypeWebApplication))
             {
                 return VisualStudioProjectSystem.WebApplication;
             }
