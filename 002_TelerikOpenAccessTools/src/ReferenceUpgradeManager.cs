@@ -10,6 +10,7 @@ using System.IO;
 using System.Globalization;
 using Telerik.OpenAccess.Tools.Interfaces;
 using Telerik.OpenAccess.Tools.Services.Logging;
+using Telerik.OpenAccess.Upgrade.Engine.Services.Logging;
 
 namespace Telerik.OpenAccess.Tools
 {
@@ -446,7 +447,7 @@ namespace Telerik.OpenAccess.Tools
         {
             UpgradeToolLoggerService logger = Context.GetService(typeof(ILoggerService)) as UpgradeToolLoggerService;
             string solutionDir = Path.GetDirectoryName(solution.FullName);
-            string logPath = Path.Combine(solutionDir, "Log_OpenAccessUpdateReferences.xml");
+            string logPath = Path.Combine(solutionDir, LoggingConstants.UpgradeReferencesLogFileName);
             // The log is saved before LogFileName is set and the log is shown, so the viewer can
             // open the saved file.
             logger.SaveLog(logPath);
