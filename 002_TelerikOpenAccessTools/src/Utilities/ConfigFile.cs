@@ -344,13 +344,13 @@ namespace Telerik.OpenAccess.Tools.Utilities
                 {
                     // The new element takes the parent's namespace URI. Without it, the appended
                     // element would get an empty xmlns and no longer match the "cfg" queries.
-                    XmlElement newHttpHandlerNode = document.CreateElement(configReference.Action, namespaceUri);
+                    XmlElement newAssemblyNode = document.CreateElement(configReference.Action, namespaceUri);
                     if (!string.IsNullOrEmpty(configReference.Assembly))
                     {
-                        newHttpHandlerNode.SetAttribute("assembly", configReference.Assembly);
+                        newAssemblyNode.SetAttribute("assembly", configReference.Assembly);
                     }
 
-                    assembliesNode.AppendChild(newHttpHandlerNode);
+                    assembliesNode.AppendChild(newAssemblyNode);
                 }
             }
         }
@@ -509,28 +509,28 @@ namespace Telerik.OpenAccess.Tools.Utilities
                 {
                     // Sections are always written as section elements, because ConfigSection has
                     // no Action.
-                    XmlElement newHttpHandlerNode = document.CreateElement("section", namespaceUri);
+                    XmlElement newConfigSectionNode = document.CreateElement("section", namespaceUri);
                     if (!string.IsNullOrEmpty(configSection.Name))
                     {
-                        newHttpHandlerNode.SetAttribute("name", configSection.Name);
+                        newConfigSectionNode.SetAttribute("name", configSection.Name);
                     }
 
                     if (!string.IsNullOrEmpty(configSection.Type))
                     {
-                        newHttpHandlerNode.SetAttribute("type", configSection.Type);
+                        newConfigSectionNode.SetAttribute("type", configSection.Type);
                     }
 
                     if (!string.IsNullOrEmpty(configSection.AllowLocation))
                     {
-                        newHttpHandlerNode.SetAttribute("allowLocation", configSection.AllowLocation);
+                        newConfigSectionNode.SetAttribute("allowLocation", configSection.AllowLocation);
                     }
 
                     if (!string.IsNullOrEmpty(configSection.AllowDefinition))
                     {
-                        newHttpHandlerNode.SetAttribute("allowDefinition", configSection.AllowDefinition);
+                        newConfigSectionNode.SetAttribute("allowDefinition", configSection.AllowDefinition);
                     }
 
-                    configSectionsNode.AppendChild(newHttpHandlerNode);
+                    configSectionsNode.AppendChild(newConfigSectionNode);
                 }
             }
         }
@@ -648,13 +648,13 @@ namespace Telerik.OpenAccess.Tools.Utilities
                 string namespaceUri = connectionStringsNode.NamespaceURI;
                 foreach (ConnectionString connectionString in connectionStringsCopy)
                 {
-                    XmlElement newHttpHandlerNode = document.CreateElement("add", namespaceUri);
+                    XmlElement newConnectionStringNode = document.CreateElement("add", namespaceUri);
                     // Unlike the other sections, all three attributes are always written, even
                     // when empty.
-                    newHttpHandlerNode.SetAttribute("name", connectionString.Id);
-                    newHttpHandlerNode.SetAttribute("connectionString", connectionString.Content);
-                    newHttpHandlerNode.SetAttribute("providerName", connectionString.ProviderName);
-                    connectionStringsNode.AppendChild(newHttpHandlerNode);
+                    newConnectionStringNode.SetAttribute("name", connectionString.Id);
+                    newConnectionStringNode.SetAttribute("connectionString", connectionString.Content);
+                    newConnectionStringNode.SetAttribute("providerName", connectionString.ProviderName);
+                    connectionStringsNode.AppendChild(newConnectionStringNode);
                 }
             }
         }
