@@ -65,33 +65,33 @@ namespace Telerik.OpenAccess.Tools.Utilities
         #region Constructor(s)
         public AssemblyReference() { }
 
-        public AssemblyReference(AssemblyReference projectReference)
+        public AssemblyReference(AssemblyReference assemblyReference)
         {
-            name = projectReference.name;
-            include = projectReference.include;
-            exclude = projectReference.exclude;
-            condition = projectReference.condition;
-            aliases = projectReference.aliases;
-            copyLocal = projectReference.copyLocal;
-            hintPath = projectReference.hintPath;
-            specificVersion = projectReference.specificVersion;
+            name = assemblyReference.name;
+            include = assemblyReference.include;
+            exclude = assemblyReference.exclude;
+            condition = assemblyReference.condition;
+            aliases = assemblyReference.aliases;
+            copyLocal = assemblyReference.copyLocal;
+            hintPath = assemblyReference.hintPath;
+            specificVersion = assemblyReference.specificVersion;
         }
         #endregion
 
 		#region IEquatable<AssemblyReference> Members
 
-        public bool Equals(AssemblyReference projectReference)
+        public bool Equals(AssemblyReference assemblyReference)
         {
-            if (ReferenceEquals(this, projectReference)) { return true; }
-            if (ReferenceEquals(null, projectReference)) { return false; }
-            return include == projectReference.include &&
-                   exclude == projectReference.exclude &&
-                   name == projectReference.name &&
-                   condition == projectReference.condition &&
-                   aliases == projectReference.aliases &&
-                   copyLocal == projectReference.copyLocal &&
-                   hintPath == projectReference.hintPath &&
-                   specificVersion == projectReference.specificVersion;
+            if (ReferenceEquals(this, assemblyReference)) { return true; }
+            if (ReferenceEquals(null, assemblyReference)) { return false; }
+            return include == assemblyReference.include &&
+                   exclude == assemblyReference.exclude &&
+                   name == assemblyReference.name &&
+                   condition == assemblyReference.condition &&
+                   aliases == assemblyReference.aliases &&
+                   copyLocal == assemblyReference.copyLocal &&
+                   hintPath == assemblyReference.hintPath &&
+                   specificVersion == assemblyReference.specificVersion;
         }
 
 		#endregion

@@ -11,11 +11,11 @@ namespace Telerik.OpenAccess.Tools.Utilities
         #region Constructor(s)
         public AssemblyReferences() { }
 
-        public AssemblyReferences(IEnumerable<AssemblyReference> projectReferences)
+        public AssemblyReferences(IEnumerable<AssemblyReference> assemblyReferences)
         {
-            foreach (AssemblyReference projectReference in projectReferences)
+            foreach (AssemblyReference assemblyReference in assemblyReferences)
             {
-                this.Add(new AssemblyReference(projectReference));
+                this.Add(new AssemblyReference(assemblyReference));
             }
         }
         #endregion
