@@ -36,11 +36,11 @@ namespace Telerik.OpenAccess.Tools.Utilities
             if (other == null)
                 return false;
 
-            bool match1 = string.IsNullOrEmpty(this.id) || this.id.Equals(other.id);
-            bool match2 = string.IsNullOrEmpty(this.content) || this.content.Equals(other.content);
-            bool match3 = string.IsNullOrEmpty(this.providerName) || this.providerName.Equals(other.providerName);
+            bool idMatches = string.IsNullOrEmpty(this.id) || this.id.Equals(other.id);
+            bool contentMatches = string.IsNullOrEmpty(this.content) || this.content.Equals(other.content);
+            bool providerNameMatches = string.IsNullOrEmpty(this.providerName) || this.providerName.Equals(other.providerName);
 
-            return match1 && match2 && match3;
+            return idMatches && contentMatches && providerNameMatches;
         }
 
         public string Id
