@@ -403,8 +403,7 @@ namespace Telerik.OpenAccess.Tools
             {
                 // Silverlight 5 tools count only when both the runtime and the SDK with its
                 // libraries are present.
-                bool result = IsSilverlight5Installed() && IsSilverlight5SDKInstalled();
-                return result;
+                return IsSilverlight5Installed() && IsSilverlight5SDKInstalled();
             }
         }
 
