@@ -62,7 +62,7 @@ namespace Telerik.OpenAccess.Tools.Implementations.DTEBased
         public string GetProjectTypeGuids(EnvDTE.Project proj)
         {
             string projectTypeGuids = string.Empty;
-            Microsoft.VisualStudio.Shell.Interop.IVsHierarchy IVsHierarchy = null;
+            Microsoft.VisualStudio.Shell.Interop.IVsHierarchy hierarchy = null;
 
             // get the service provider
             object service = GetService(proj.DTE, typeof(Microsoft.VisualStudio.Shell.Interop.IVsSolution).GUID);
@@ -74,12 +74,12 @@ namespace Telerik.OpenAccess.Tools.Implementations.DTEBased
             // get the solution service and get the hierarchy based on the project's unique name
             Microsoft.VisualStudio.Shell.Interop.IVsSolution solution = (Microsoft.VisualStudio.Shell.Interop.IVsSolution)service;
             // A return value of 0 is S_OK. Any other result leaves the GUID string empty.
-            int result = solution.GetProjectOfUniqueName(proj.UniqueName, out IVsHierarchy);
+            int result = solution.GetProjectOfUniqueName(proj.UniqueName, out hierarchy);
 
             // if a hierarchy was found, then get the extenedability interface for the  IVsAggregatableProject
             if (result == 0)
             {
-                Microsoft.VisualStudio.Shell.Interop.IVsAggregatableProject project = IVsHierarchy as Microsoft.VisualStudio.Shell.Interop.IVsAggregatableProject; //VS originated project
+                Microsoft.VisualStudio.Shell.Interop.IVsAggregatableProject project = hierarchy as Microsoft.VisualStudio.Shell.Interop.IVsAggregatableProject; //VS originated project
                 if (project != null)
                 {
                     // get the project type guids
@@ -102,8 +102,8 @@ namespace Telerik.OpenAccess.Tools.Implementations.DTEBased
             Guid IIDGuid = guid;
             Microsoft.VisualStudio.OLE.Interop.IServiceProvider serviceProvider = (Microsoft.VisualStudio.OLE.Interop.IServiceProvider)serviceProviderObject;
 
-            IntPtr service2 = IntPtr.Zero;
-            int returnVal = serviceProvider.QueryService(ref SIDGuid, ref IIDGuid, out service2);
+            IntPtr servicePointer = IntPtr.Zero;
+            int returnVal = serviceProvider.QueryService(ref SIDGuid, ref IIDGuid, out servicePointer);
             if (returnVal != Microsoft.VisualStudio.VSConstants.S_OK)
             {
                 // VSConstants.S_FALSE could also be returned from QueryService, but this
@@ -112,12 +112,12 @@ namespace Telerik.OpenAccess.Tools.Implementations.DTEBased
             }
 
             // now see if we got the service
-            if (!service2.Equals(IntPtr.Zero))
+            if (!servicePointer.Equals(IntPtr.Zero))
             {
-                service = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(service2);
+                service = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(servicePointer);
                 // GetObjectForIUnknown takes its own reference, so the raw pointer from
                 // QueryService is released here to avoid leaking a COM reference.
-                System.Runtime.InteropServices.Marshal.Release(service2);
+                System.Runtime.InteropServices.Marshal.Release(servicePointer);
             }
 
             return service;
