@@ -85,9 +85,9 @@ namespace Telerik.OpenAccess.Tools.Utilities
 
             // Only the head, which holds every directive, is rewritten. The body after the last
             // directive is appended back unchanged.
-            string webPageTextWithoutDirectives = webPageText.Substring(0, maxIndex);
+            string webPageTextDirectivesPart = webPageText.Substring(0, maxIndex);
             string webPageTextEndPart = webPageText.Substring(maxIndex);
-            StringBuilder stringBuilder = new StringBuilder(webPageTextWithoutDirectives);
+            StringBuilder stringBuilder = new StringBuilder(webPageTextDirectivesPart);
             // Register directives are written before Assembly directives. Each pass runs the regex
             // again on the current builder text, because the previous pass has already moved
             // offsets.
