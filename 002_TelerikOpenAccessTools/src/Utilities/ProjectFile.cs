@@ -109,8 +109,8 @@ namespace Telerik.OpenAccess.Tools.Utilities
                     if (aliasesNode != null) { assemblyReference.Aliases = aliasesNode.InnerText; }
                     // MSBuild stores "copy local" in the Private element, so it maps to CopyLocal
                     // here.
-                    XmlNode isCopyLocal = referenceElement.SelectSingleNode("prj:Private", manager);
-                    if (isCopyLocal != null) { assemblyReference.CopyLocal = isCopyLocal.InnerText; }
+                    XmlNode privateNode = referenceElement.SelectSingleNode("prj:Private", manager);
+                    if (privateNode != null) { assemblyReference.CopyLocal = privateNode.InnerText; }
                     XmlNode hintPathNode = referenceElement.SelectSingleNode("prj:HintPath", manager);
                     if (hintPathNode != null) { assemblyReference.HintPath = hintPathNode.InnerText; }
                     XmlNode specificVersionNode = referenceElement.SelectSingleNode("prj:SpecificVersion", manager);
