@@ -2,6 +2,7 @@ namespace Telerik.OpenAccess.Tools
 {
     using System.IO;
     using Telerik.OpenAccess.Tools.Interfaces;
+    using Telerik.OpenAccess.Tools.Utilities;
 
     internal class ProjectItem : ProjectItemBase
     {
@@ -22,21 +23,21 @@ namespace Telerik.OpenAccess.Tools
                 this.FileName = Path.GetFullPath(this.project.FullName);
             }
 
-            if (this.project.TypeGuids.IndexOf("{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}", System.StringComparison.InvariantCultureIgnoreCase) > -1)
+            if (this.project.TypeGuids.IndexOf(ProjectKinds.ProjectKindCSharp, System.StringComparison.InvariantCultureIgnoreCase) > -1)
             {
                 this.FileType = FileType.CSProject;
                 return;
             }
             else
             {
-                if (this.project.TypeGuids.IndexOf("{F184B08F-C81C-45F6-A57F-5ABD9991F28F}", System.StringComparison.InvariantCultureIgnoreCase) > -1)
+                if (this.project.TypeGuids.IndexOf(ProjectKinds.ProjectKindVB, System.StringComparison.InvariantCultureIgnoreCase) > -1)
                 {
                     this.FileType = FileType.VBProject;
                     return;
                 }
                 else
                 {
-                    if (this.project.TypeGuids.IndexOf("{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}", System.StringComparison.InvariantCultureIgnoreCase) > -1)
+                    if (this.project.TypeGuids.IndexOf(ProjectKinds.ProjectKindJSharp, System.StringComparison.InvariantCultureIgnoreCase) > -1)
                     {
                         this.FileType = FileType.JSProject;
                     }
@@ -123,7 +124,7 @@ namespace Telerik.OpenAccess.Tools
         /// </summary>
         private void AnalyzeItem(IProjectItem projectItem)
         {
-            if (projectItem.Kind == "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}")
+            if (projectItem.Kind == EnvDTE.Constants.vsProjectItemKindPhysicalFile)
             {
                 IUpgradeItem item = null;
                 switch (Path.GetExtension(projectItem.Name).ToLower())

@@ -200,22 +200,22 @@ namespace Telerik.OpenAccess.Tools
 				// The type GUID checks are tried in a fixed order, and the first one that matches
 				// decides the item class, so a project listing several of these GUIDs becomes a
 				// SilverlightProjectItem.
-				index = typeGuids.IndexOf("{A1591282-1198-4647-A2B1-27E5FF5F6F3B}", StringComparison.InvariantCultureIgnoreCase);
+				index = typeGuids.IndexOf(ProjectKinds.ProjectKindSilverlight, StringComparison.InvariantCultureIgnoreCase);
 				if (index > -1)
 				{
 					projectItem = new SilverlightProjectItem(Context, project);
 				}
 				else
 				{
-					if ((typeGuids.IndexOf("{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}", StringComparison.InvariantCultureIgnoreCase) > -1) ||
-						(typeGuids.IndexOf("{F184B08F-C81C-45F6-A57F-5ABD9991F28F}", StringComparison.InvariantCultureIgnoreCase) > -1) ||
-						(typeGuids.IndexOf("{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}", StringComparison.InvariantCultureIgnoreCase) > -1))
+					if ((typeGuids.IndexOf(ProjectKinds.ProjectKindCSharp, StringComparison.InvariantCultureIgnoreCase) > -1) ||
+						(typeGuids.IndexOf(ProjectKinds.ProjectKindVB, StringComparison.InvariantCultureIgnoreCase) > -1) ||
+						(typeGuids.IndexOf(ProjectKinds.ProjectKindJSharp, StringComparison.InvariantCultureIgnoreCase) > -1))
 					{
 						projectItem = new ProjectItem(Context, project);									
 					}
 					else
 					{
-						index = typeGuids.IndexOf("{E24C65DC-7377-472b-9ABA-BC803B73C61A}", StringComparison.InvariantCultureIgnoreCase);
+						index = typeGuids.IndexOf(ProjectKinds.ProjectKindWeb, StringComparison.InvariantCultureIgnoreCase);
 						if (index > -1)
 						{
 							projectItem = new WebSiteItem(Context, project);

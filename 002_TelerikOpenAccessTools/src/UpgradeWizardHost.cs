@@ -187,14 +187,14 @@ namespace Telerik.OpenAccess.Tools
 			switch (project.Kind)
 			{
 				// Solution folders hold nested projects, so they are searched recursively.
-				case "{66A26720-8FB5-11D2-AA7E-00C04F688DDE}":
+				case EnvDTE.Constants.vsProjectKindSolutionItems:
 					return VerifyProjectFolder(project);
-				case "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}":
-				case "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}":
-				case "{E6FDF86B-F3D1-11D4-8576-0002A516ECE8}":
+				case ProjectKinds.ProjectKindCSharp:
+				case ProjectKinds.ProjectKindVB:
+				case ProjectKinds.ProjectKindJSharp:
 					// These kinds have a project file whose assembly references can be read.
 					return VerifyProjectReferences(project);
-				case "{E24C65DC-7377-472b-9ABA-BC803B73C61A}":
+				case ProjectKinds.ProjectKindWeb:
 					// Web site projects have no project file; their config files and bin folder
 					// are inspected instead.
 					return VerifyWebSite(project);
@@ -266,13 +266,13 @@ namespace Telerik.OpenAccess.Tools
 			// {6BB5F8EF-4483-11D3-8BCF-00C04F8EC28C}
 			switch (projectItem.Kind)
 			{
-				case "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}":
+				case EnvDTE.Constants.vsProjectItemKindPhysicalFile:
 					// Returns at once for a matching file or folder; any other file or folder
 					// falls through to the recursive search of its children.
 					if (projectItem.Name.EndsWith(".config", StringComparison.OrdinalIgnoreCase))
 						return VerifyConfigFile(projectItem);
 					break;
-				case "{6BB5F8EF-4483-11D3-8BCF-00C04F8EC28C}":
+				case EnvDTE.Constants.vsProjectItemKindPhysicalFolder:
 					if (projectItem.Name.Equals("bin", StringComparison.OrdinalIgnoreCase))
 						return VerifyBinaryFolder(projectItem);
 					break;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.IO;
 using Telerik.OpenAccess.Tools.Interfaces;
+using Telerik.OpenAccess.Tools.Utilities;
 
 namespace Telerik.OpenAccess.Tools.Implementations.FileBased
 {
@@ -61,7 +62,7 @@ namespace Telerik.OpenAccess.Tools.Implementations.FileBased
             projectItems = new List<IProjectItem>();
             // For this type GUID the path is a folder rather than a project file, so items come
             // from a directory scan.
-            if ("{E24C65DC-7377-472b-9ABA-BC803B73C61A}".Equals(TypeGuids, StringComparison.OrdinalIgnoreCase))
+            if (ProjectKinds.ProjectKindWeb.Equals(TypeGuids, StringComparison.OrdinalIgnoreCase))
             {
                 InitializeWebSiteItems();
             }
@@ -114,7 +115,7 @@ namespace Telerik.OpenAccess.Tools.Implementations.FileBased
             {
                 if ("bin".Equals(dir.Name, StringComparison.OrdinalIgnoreCase))
                 {
-                    ProjectItem projectItem = new ProjectItem(dir.FullName, "{6BB5F8EF-4483-11D3-8BCF-00C04F8EC28C}");
+                    ProjectItem projectItem = new ProjectItem(dir.FullName, EnvDTE.Constants.vsProjectItemKindPhysicalFolder);
                     projectItems.Add(projectItem);
                 }
             }
@@ -123,7 +124,7 @@ namespace Telerik.OpenAccess.Tools.Implementations.FileBased
             FileInfo[] files = projectDir.GetFiles("*", SearchOption.AllDirectories);
             foreach (FileInfo file in files)
             {
-                ProjectItem projectItem = new ProjectItem(file.FullName, "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}");
+                ProjectItem projectItem = new ProjectItem(file.FullName, EnvDTE.Constants.vsProjectItemKindPhysicalFile);
                 projectItems.Add(projectItem);
             }
         }
@@ -148,7 +149,7 @@ namespace Telerik.OpenAccess.Tools.Implementations.FileBased
                 // If include is already absolute, Path.Combine returns it as is.
                 string absPath = Path.Combine(projectDir, include);
 
-                ProjectItem projectItem = new ProjectItem(absPath, "{6BB5F8EE-4483-11D3-8BCF-00C04F8EC28C}");
+                ProjectItem projectItem = new ProjectItem(absPath, EnvDTE.Constants.vsProjectItemKindPhysicalFile);
                 projectItems.Add(projectItem);
             }
         }

@@ -59,7 +59,7 @@ namespace Telerik.OpenAccess.Tools.Implementations.FileBased
             {
                 // Folder items count only the files directly inside them, not files in subfolders,
                 // and count zero when the folder is gone.
-                if (Kind == "{6BB5F8EF-4483-11D3-8BCF-00C04F8EC28C}")
+                if (Kind == EnvDTE.Constants.vsProjectItemKindPhysicalFolder)
                 {
                     if (Directory.Exists(FilePath))
                     {

@@ -79,7 +79,7 @@ namespace Telerik.OpenAccess.Tools.Implementations.FileBased
             string projectName = match.Groups["ProjectName"].ToString();
             string projectType = match.Groups["ProjectType"].ToString();
             // Entries of this type GUID are skipped and never become projects.
-            if (projectType == "{2150E333-8FDC-42A3-9474-1A3956D46DE8}")
+            if (projectType == ProjectKinds.SolutionFolder)
             { 
                 return;
             }
