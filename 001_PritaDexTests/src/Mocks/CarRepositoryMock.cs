@@ -1,7 +1,6 @@
 namespace PritaDexTests.Mocks
 {
     using PritaDex.Repositories;
-    using PritaDexService;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -36,7 +35,7 @@ namespace PritaDexTests.Mocks
         /// overridden here.
         /// </summary>
         public CarRepositoryMock()
-                : base((PritaDexContext)null)
+                : base(null)
         { }
 
         public IEnumerable<Car> Cars { get; set; }

@@ -4,7 +4,6 @@ namespace PritaDexTests.Mocks
     using System.Collections.Generic;
     using MelvaBex;
     using PritaDex.Repositories;
-    using PritaDexService;
 
     /// <summary>
     /// Hands back the preset categories at once.
@@ -12,7 +11,7 @@ namespace PritaDexTests.Mocks
     class CategoryRepositoryMock : CategoryRepository
     {
         public CategoryRepositoryMock()
-                : base((PritaDexContext)null)
+                : base(null)
         { }
 
         public IEnumerable<Category> Categories { get; set; }
