@@ -21,7 +21,7 @@ namespace PritaDexTests
         private List<Car> cars;
         private CarRepositoryMock carRepositoryMock;
         private MainViewModelMock modelMock;
-        private RepositoryFactoryMock repositoryUtilsMock;
+        private RepositoryFactoryMock repositoryFactoryMock;
         private DateServiceMock dateServiceMock;
         private DateTime now;
         private DateTime today;
@@ -45,14 +45,14 @@ namespace PritaDexTests
 
             categoryRepositoryMock = new CategoryRepositoryMock();
 
-            repositoryUtilsMock = new RepositoryFactoryMock
+            repositoryFactoryMock = new RepositoryFactoryMock
             {
                 CarRepository = carRepositoryMock,
                 CategoryRepository = categoryRepositoryMock,
             };
             // The view model reads its repositories through this static instance, so the mock must
             // be in place before anything calls GetCars.
-            RepositoryFactory.Instance = repositoryUtilsMock;
+            RepositoryFactory.Instance = repositoryFactoryMock;
 
             dateServiceMock = new DateServiceMock
             {
@@ -163,14 +163,13 @@ namespace PritaDexTests
             // The date parts come from the date argument and the clock parts from the time
             // argument, unpadded. Pick-up 2012-08-03 with time 13:21:15 gives
             // "DateTime(2012,8,3,13,21,15)".
-            string dynamicLinqTimeString = String.Format("DateTime({0},{1},{2},{3},{4},{5})",
+            return String.Format("DateTime({0},{1},{2},{3},{4},{5})",
                                                                                     date.Year,
                                                                                     date.Month,
                                                                                     date.Day,
                                                                                     time.Hour,
                                                                                     time.Minute,
                                                                                     time.Second);
-            return dynamicLinqTimeString;
         }
 
         [TestMethod]
