@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PritaDex.Utils;
 using MelvaBex;
 using System.Windows;
-using System.Windows.Browser;
 using PritaDexTests.Mocks;
 
 namespace PritaDexTests.UtilsTests
